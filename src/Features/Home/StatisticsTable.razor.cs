@@ -1,0 +1,89 @@
+using Microsoft.AspNetCore.Components;
+using MudBlazor;
+using Workshop.Client.Extensions;
+using Workshop.Client.Services;
+using Workshop.Domain;
+using Workshop.Domain.Trading;
+
+namespace Workshop.Client.Features.Home;
+
+public partial class StatisticsTable
+{
+	[Inject]
+	private IEmulationGameService game { get; set; } = null!;
+
+	private void RowClicked(TableRowClickEventArgs<IPosition> arg)
+	{
+		// Guards row clicks that carry no position before selecting one.
+		if (arg.Item != null)
+		{
+			SelectPosition(arg.Item, false);
+		}
+	}
+
+	/// <summary>
+	/// Every row gets a pointer cursor since rows are clickable; the position the game reports as
+	/// selected also gets a light grey background.
+	/// </summary>
+	private string RowStyleFunc(IPosition position, int index)
+	{
+		if (game.PositionHasSelected(position))
+		{
+			return $"background-color:{Colors.Grey.Lighten3}; cursor: pointer";
+		}
+
+		return "cursor: pointer";
+	}
+
+	private void SelectPosition(IPosition position, Boolean openEditor)
+	{
+	}
+
+	private string GetStatusIcon(IPosition position)
+	{
+		return position.Status switch
+		{
+			PositionStatus.Active => Icons.Outlined.NotStarted,
+			PositionStatus.Closed => Icons.Outlined.StopCircle,
+			_ => Icons.Outlined.Timer
+		};
+	}
+
+	private string GetDirectionIcon(IPosition position)
+	{
+		// Any direction other than Buy is shown as a down arrow.
+		return position.Direction == TradeDirection.Buy
+			? Icons.Outlined.ArrowDropUp
+			: Icons.Outlined.ArrowDropDown;
+	}
+
+	private string GetDirectionColor(IPosition position)
+	{
+		return position.Direction == TradeDirection.Buy
+			? Colors.Green.Darken2
+			: Colors.Red.Darken4;
+	}
+
+	private string GetStatusColor(IPosition position)
+	{
+		return position.Status switch
+		{
+			PositionStatus.Active => Colors.Green.Darken2,
+			_ => Colors.Grey.Default,
+		};
+	}
+
+	private void OnGameStateChanged()
+	{
+		StateHasChanged();
+	}
+
+	protected override void OnInitialized()
+	{
+		base.OnInitialized();
+
+		// Re-renders on every game state change so the counts, totals and row highlights stay
+		// current; the subscription is never removed here.
+		game.Subscribe(OnGameStateChanged);
+	}
+}
