@@ -24,8 +24,8 @@ public static class ColorExtensions
     public static string GetForeColor(this OrderType orderType) => orderType switch
     {
         OrderType.Open => GameColors.OpenPrice,
-        OrderType.TakeProfit => Colors.Grey.Darken4,
-        _ => Colors.Grey.Lighten5
+        OrderType.TakeProfit => Colors.Gray.Darken4,
+        _ => Colors.Gray.Lighten5
     };
 
     /// <summary>

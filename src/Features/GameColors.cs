@@ -16,6 +16,6 @@ namespace Workshop.Client.Features
         public static string StopLossPrice { get; } = MudBlazor.Colors.Brown.Default;
         public static string OpenPrice { get; } = "#6E6699";
         public static string OpenPriceExecuted { get; } = OpenPrice.Executed();
-        public static string CurrentPrice { get; } = MudBlazor.Colors.Grey.Darken4;
+        public static string CurrentPrice { get; } = MudBlazor.Colors.Gray.Darken4;
     }
 }

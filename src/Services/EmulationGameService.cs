@@ -129,13 +129,13 @@ namespace Workshop.Client.Services
         public decimal TotalAmount => PaperAmount + FixedAmount;
         public int PositionCount => Positions.Where(p => p.Status == PositionStatus.Closed).Count();
         /// <summary>
-        /// Zero-result positions, including still-open ones whose FixedAmount is 0, count as profit
-        /// here. Loss counts only strictly negative amounts.
+        /// Zero-result closed positions count as profit here. Loss counts only strictly negative
+        /// amounts.
         /// </summary>
         public decimal ProfitAmount => Positions.Select(p => p.FixedAmount).Where(a => a >= 0).DefaultIfEmpty().Sum();
-        public int ProfitCount => Positions.Where(p => p.FixedAmount >= 0).Count();
+        public int ProfitCount => ClosedPositions.Where(p => p.FixedAmount >= 0).Count();
         public decimal LossAmount => Positions.Select(p => p.FixedAmount).Where(a => a < 0).Select(a => Math.Abs(a)).DefaultIfEmpty().Sum();
-        public int LossCount => Positions.Where(p => p.FixedAmount < 0).Count();
+        public int LossCount => ClosedPositions.Where(p => p.FixedAmount < 0).Count();
         public IEnumerable<IPosition> OpenedPositions => Positions.Where(p => p.Pending || p.Opened);
         public IPosition SelectedPosition => selectedPosition;
         public Workshop.Domain.GameSettings Settings { get; }

@@ -1,3 +1,4 @@
+using Workshop.Client.Components.Graph.ViewModels;
 using Workshop.Client.Services;
 using Workshop.Domain;
 
@@ -284,7 +285,7 @@ public class PanelProps
 /// <summary>
 /// Maps timestamps to x pixels, with each bar occupying an equal slot of the width.
 /// </summary>
-public class TimeScale
+public class TimeScale : ITimeScaler
 {
     private readonly uint stampsPerBar;
 

@@ -25,7 +25,7 @@ public partial class ChartOrdersLevelLayer : ComponentBase {
 	/// Draws a small triangle 20 px from the right edge, pointing up for Long and down otherwise.
 	/// </summary>
 	private string D(double y, TradeDirection direction) {
-		var h = direction == TradeDirection.Long ? -5 : 5;
+		var h = direction == TradeDirection.Buy ? -5 : 5;
 		return FormattableString.Invariant($"M{Props.Rect.Width-20} {y} l5 {h}  l5 {-h} Z");
 	}
 

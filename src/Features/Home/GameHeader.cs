@@ -37,7 +37,7 @@ namespace Workshop.Client.Features.Home
             // arrays.
             __builder.AddAttribute(6, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
             __builder2.OpenComponent<MudFab>(7);
-            __builder2.AddAttribute(8, "Icon", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((string)(GetSpeedIcon(0))));
+            __builder2.AddAttribute(8, "StartIcon", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((string)(GetSpeedIcon(0))));
             __builder2.AddAttribute(9, "Color", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((MudBlazor.Color)(GetSpeedColor(0))));
             __builder2.AddAttribute(10, "Size", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((Size)(Size.Small)));
             __builder2.AddAttribute(11, "Class", "mx-2");
@@ -56,7 +56,7 @@ namespace Workshop.Client.Features.Home
             __builder.AddAttribute(20, "Duration", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((double)(((double)(int)1000))));
             __builder.AddAttribute(21, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
             __builder2.OpenComponent<MudFab>(22);
-            __builder2.AddAttribute(23, "Icon", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((string)(GetSpeedIcon(1))));
+            __builder2.AddAttribute(23, "StartIcon", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((string)(GetSpeedIcon(1))));
             __builder2.AddAttribute(24, "Color", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((MudBlazor.Color)(GetSpeedColor(1))));
             __builder2.AddAttribute(25, "Size", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((Size)(Size.Small)));
             __builder2.AddAttribute(26, "Class", "mx-2");
@@ -75,7 +75,7 @@ namespace Workshop.Client.Features.Home
             __builder.AddAttribute(35, "Duration", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((double)(((double)(int)1000))));
             __builder.AddAttribute(36, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
             __builder2.OpenComponent<MudFab>(37);
-            __builder2.AddAttribute(38, "Icon", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((string)(GetSpeedIcon(2))));
+            __builder2.AddAttribute(38, "StartIcon", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((string)(GetSpeedIcon(2))));
             __builder2.AddAttribute(39, "Color", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((MudBlazor.Color)(GetSpeedColor(2))));
             __builder2.AddAttribute(40, "Size", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((Size)(Size.Small)));
             __builder2.AddAttribute(41, "Class", "mx-2");
@@ -94,7 +94,7 @@ namespace Workshop.Client.Features.Home
             __builder.AddAttribute(50, "Duration", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((double)(((double)(int)1000))));
             __builder.AddAttribute(51, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
             __builder2.OpenComponent<MudFab>(52);
-            __builder2.AddAttribute(53, "Icon", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((string)(GetSpeedIcon(3))));
+            __builder2.AddAttribute(53, "StartIcon", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((string)(GetSpeedIcon(3))));
             __builder2.AddAttribute(54, "Color", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((MudBlazor.Color)(GetSpeedColor(3))));
             __builder2.AddAttribute(55, "Size", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((Size)(Size.Small)));
             __builder2.AddAttribute(56, "Class", "mx-2");
@@ -117,7 +117,7 @@ namespace Workshop.Client.Features.Home
             __builder.AddAttribute(68, "Duration", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((double)(((double)(int)1000))));
             __builder.AddAttribute(69, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
             __builder2.OpenComponent<MudFab>(70);
-            __builder2.AddAttribute(71, "Icon", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((string)(Icons.Material.Filled.ArrowUpward)));
+            __builder2.AddAttribute(71, "StartIcon", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((string)(Icons.Material.Filled.ArrowUpward)));
             __builder2.AddAttribute(72, "Color", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((MudBlazor.Color)(((int)(Color)MudBlazor.Color.Primary))));
             __builder2.AddAttribute(73, "Size", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((Size)(Size.Small)));
             __builder2.AddAttribute(74, "Class", "ml-10 mr-2");
@@ -136,7 +136,7 @@ namespace Workshop.Client.Features.Home
             __builder.AddAttribute(83, "Duration", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((double)(((double)(int)1000))));
             __builder.AddAttribute(84, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
             __builder2.OpenComponent<MudFab>(85);
-            __builder2.AddAttribute(86, "Icon", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((string)(Icons.Material.Filled.ArrowDownward)));
+            __builder2.AddAttribute(86, "StartIcon", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((string)(Icons.Material.Filled.ArrowDownward)));
             __builder2.AddAttribute(87, "Color", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((MudBlazor.Color)(((int)(Color)MudBlazor.Color.Primary))));
             __builder2.AddAttribute(88, "Size", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((Size)(Size.Small)));
             __builder2.AddAttribute(89, "Class", "ml-2 mr-10");
@@ -375,7 +375,7 @@ namespace Workshop.Client.Features.Home
             // would never show the pause icon.
             if (simulationInProgress && speed == simulationSpeed)
             {
-                return Icons.Outlined.Pause;
+                return Icons.Material.Outlined.Pause;
             }
             if (speed == simulationSpeed)
             {

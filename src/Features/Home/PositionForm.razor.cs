@@ -108,7 +108,7 @@ public class PositionForm : ComponentBase
                     __builder3.AddAttribute(53, "Duration", (double)1000);
                     __builder3.AddAttribute(54, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder4) => {
                         __builder4.OpenComponent<global::MudBlazor.MudIconButton>(55);
-                        __builder4.AddAttribute(56, "Icon", global::MudBlazor.Icons.Outlined.AddCircleOutline);
+                        __builder4.AddAttribute(56, "Icon", global::MudBlazor.Icons.Material.Outlined.AddCircleOutline);
                         __builder4.AddAttribute(57, "Size", global::MudBlazor.Size.Medium);
                         __builder4.AddAttribute(58, "Variant", global::MudBlazor.Variant.Text);
                         __builder4.AddAttribute(59, "Color", global::MudBlazor.Color.Primary);
@@ -245,15 +245,15 @@ public class PositionForm : ComponentBase
     /// Every direction other than buy, not only sell, gets the down arrow.
     /// </summary>
     private string GetDirectionIcon(IPosition position) =>
-        position.Direction == TradeDirection.buy
-            ? Icons.Outlined.ArrowUpward
-            : Icons.Outlined.ArrowDownward;
+        position.Direction == TradeDirection.Buy
+            ? Icons.Material.Outlined.ArrowUpward
+            : Icons.Material.Outlined.ArrowDownward;
 
     /// <summary>
     /// Uses the same split as the icon: buy is green, anything else red.
     /// </summary>
     private string GetDirectionColor(IPosition position) =>
-        position.Direction == TradeDirection.buy
+        position.Direction == TradeDirection.Buy
             ? Colors.Green.Darken2
             : Colors.Red.Darken4;
 

@@ -46,7 +46,7 @@ public partial class PositionsTable : ComponentBase
 
     private string RowStyleFunc(IPosition position, int index)
     {
-        return game.PositionHasSelected(position) ? "background-color:lavender; cursor: pointer" : $"background-color:{Colors.Grey.Lighten5}; cursor: pointer";
+        return game.PositionHasSelected(position) ? "background-color:lavender; cursor: pointer" : $"background-color:{Colors.Gray.Lighten5}; cursor: pointer";
     }
 
     private void SelectPosition(IPosition position, bool openEditor)
@@ -93,15 +93,15 @@ public partial class PositionsTable : ComponentBase
         // Any status other than Opened or Closed falls back to the timer icon.
         return position.Status switch
         {
-            PositionStatus.Opened => Icons.Outlined.NotStarted,
-            PositionStatus.Closed => Icons.Outlined.StopCircle,
-            _ => Icons.Outlined.Timer,
+            PositionStatus.Opened => Icons.Material.Outlined.NotStarted,
+            PositionStatus.Closed => Icons.Material.Outlined.StopCircle,
+            _ => Icons.Material.Outlined.Timer,
         };
     }
 
     private string GetDirectionIcon(IPosition position)
     {
-        return position.Direction == TradeDirection.Buy ? Icons.Outlined.ArrowDropUp : Icons.Outlined.ArrowDropDown;
+        return position.Direction == TradeDirection.Buy ? Icons.Material.Outlined.ArrowDropUp : Icons.Material.Outlined.ArrowDropDown;
     }
 
     private string GetDirectionColor(IPosition position)
@@ -114,7 +114,7 @@ public partial class PositionsTable : ComponentBase
         return position.Status switch
         {
             PositionStatus.Opened => Colors.Green.Darken2,
-            _ => Colors.Grey.Default
+            _ => Colors.Gray.Default
         };
     }
 

@@ -29,7 +29,7 @@ public partial class StatisticsTable
 	{
 		if (game.PositionHasSelected(position))
 		{
-			return $"background-color:{Colors.Grey.Lighten3}; cursor: pointer";
+			return $"background-color:{Colors.Gray.Lighten3}; cursor: pointer";
 		}
 
 		return "cursor: pointer";
@@ -37,15 +37,20 @@ public partial class StatisticsTable
 
 	private void SelectPosition(IPosition position, Boolean openEditor)
 	{
+		game.Select(position);
+		if (openEditor)
+		{
+			game.ToggleEditor(position);
+		}
 	}
 
 	private string GetStatusIcon(IPosition position)
 	{
 		return position.Status switch
 		{
-			PositionStatus.Active => Icons.Outlined.NotStarted,
-			PositionStatus.Closed => Icons.Outlined.StopCircle,
-			_ => Icons.Outlined.Timer
+			PositionStatus.Opened => Icons.Material.Outlined.NotStarted,
+			PositionStatus.Closed => Icons.Material.Outlined.StopCircle,
+			_ => Icons.Material.Outlined.Timer
 		};
 	}
 
@@ -53,8 +58,8 @@ public partial class StatisticsTable
 	{
 		// Any direction other than Buy is shown as a down arrow.
 		return position.Direction == TradeDirection.Buy
-			? Icons.Outlined.ArrowDropUp
-			: Icons.Outlined.ArrowDropDown;
+			? Icons.Material.Outlined.ArrowDropUp
+			: Icons.Material.Outlined.ArrowDropDown;
 	}
 
 	private string GetDirectionColor(IPosition position)
@@ -68,8 +73,8 @@ public partial class StatisticsTable
 	{
 		return position.Status switch
 		{
-			PositionStatus.Active => Colors.Green.Darken2,
-			_ => Colors.Grey.Default,
+			PositionStatus.Opened => Colors.Green.Darken2,
+			_ => Colors.Gray.Default,
 		};
 	}
 

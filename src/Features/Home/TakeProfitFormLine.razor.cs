@@ -76,7 +76,7 @@ public class TakeProfitFormLine : ComponentBase
                 content.AddAttribute(15, "ChildContent", (RenderFragment)(tooltip =>
                 {
                     tooltip.OpenComponent<MudIconButton>(16);
-                    tooltip.AddAttribute(17, "Icon", Icons.Outlined.AddCircleOutline);
+                    tooltip.AddAttribute(17, "Icon", Icons.Material.Outlined.AddCircleOutline);
                     tooltip.AddAttribute(18, "Size", Size.Medium);
                     tooltip.AddAttribute(19, "Variant", Variant.Text);
                     tooltip.AddAttribute(20, "Color", Color.Primary);

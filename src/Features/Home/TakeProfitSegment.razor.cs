@@ -91,7 +91,7 @@ public class TakeProfitSegment : ComponentBase
                 content.AddAttribute(10, "ChildContent", (RenderFragment)(tooltip =>
                 {
                     tooltip.OpenComponent<MudIconButton>(11);
-                    tooltip.AddAttribute(12, "Icon", Icons.Outlined.RemoveCircleOutline);
+                    tooltip.AddAttribute(12, "Icon", Icons.Material.Outlined.RemoveCircleOutline);
                     tooltip.AddAttribute(13, "Size", Size.Medium);
                     tooltip.AddAttribute(14, "Variant", Variant.Text);
                     tooltip.AddAttribute(15, "Color", Color.Primary);

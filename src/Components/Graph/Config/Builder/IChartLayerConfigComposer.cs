@@ -1,0 +1,6 @@
+namespace Workshop.Client.Components.Graph.Config.Builder;
+
+public interface IChartLayerConfigComposer
+{
+    IChartLayerConfig Compose();
+}

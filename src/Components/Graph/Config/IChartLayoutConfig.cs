@@ -1,0 +1,6 @@
+namespace Workshop.Client.Components.Graph.Config;
+
+public interface IChartLayoutConfig<TChild> : IChartCompositeConfig<TChild>
+    where TChild : IChartSizableConfig
+{
+}

@@ -1,0 +1,5 @@
+namespace Workshop.Client.Components.Graph.Config;
+
+public interface IChartPanelConfig : IChartCompositeConfig<IChartLayerConfig>, IChartSizableConfig
+{
+}

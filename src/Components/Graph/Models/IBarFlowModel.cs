@@ -1,0 +1,5 @@
+namespace Workshop.Client.Components.Graph.Models;
+
+public interface IBarFlowModel
+{
+}

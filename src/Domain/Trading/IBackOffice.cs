@@ -1,0 +1,7 @@
+namespace Workshop.Domain.Trading;
+
+public interface IBackOffice
+{
+    IEnumerable<IOrder> Orders { get; }
+    void Subscribe(Action handler);
+}

@@ -1,0 +1,7 @@
+namespace Workshop.Domain.Trading;
+
+public interface IIdentityProvider
+{
+    uint NextPositionId();
+    uint NextOrderId();
+}

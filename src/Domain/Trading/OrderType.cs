@@ -1,0 +1,8 @@
+namespace Workshop.Domain.Trading;
+
+public enum OrderType
+{
+    Open,
+    StopLoss,
+    TakeProfit
+}

@@ -1,0 +1,7 @@
+namespace Workshop.Domain.Trading;
+
+public enum TradeDirection
+{
+    Buy,
+    Sell
+}

@@ -1,0 +1,12 @@
+using Workshop.Domain;
+using Workshop.Domain.Trading;
+
+namespace Workshop.Client.Services
+{
+    public interface IOrdersModel
+    {
+        IEnumerable<IOrder> Orders { get; }
+        void Subscribe(Action handler);
+        (Price, Price) TryExtendPriceRange(Price low, Price high, uint padding);
+    }
+}

@@ -1,0 +1,44 @@
+using Microsoft.Extensions.DependencyInjection;
+using MudBlazor.Services;
+using Workshop.Client.Services;
+using Workshop.Domain;
+using Workshop.Domain.Trading;
+
+namespace Workshop.Client.Tests;
+
+/// <summary>
+/// The services as Program.cs registers them, with the program's own game and back office.
+/// </summary>
+public abstract class GameContext : BunitContext
+{
+    EmulationGameService? game;
+
+    protected GameContext()
+    {
+        JSInterop.Mode = JSRuntimeMode.Loose;
+        Services.AddMudServices();
+        Services.AddScoped<INotificationService, NotificationService>();
+        Services.AddScoped<IEmulationGameService, EmulationGameService>();
+    }
+
+    /// <summary>
+    /// The game calls its listeners on every change, and the components subscribe before it starts;
+    /// a test without components subscribes here in their place.
+    /// </summary>
+    protected EmulationGameService Game => game ??= Listened((EmulationGameService)Services.GetRequiredService<IEmulationGameService>());
+
+    static EmulationGameService Listened(EmulationGameService game)
+    {
+        game.Subscribe(() => { });
+        return game;
+    }
+
+    protected BackOffice BackOffice => (BackOffice)Game.BackOffice;
+
+    /// <summary>
+    /// Moves the price from one tick to the next, as the feed does.
+    /// </summary>
+    protected bool Move(int from, int to) => BackOffice.Hit(new PriceRange(Price.From(from), Price.From(to)));
+
+    protected static Price P(uint value) => Price.From(value);
+}
