@@ -1,5 +1,7 @@
 using Microsoft.Extensions.DependencyInjection;
+using MudBlazor;
 using MudBlazor.Services;
+using Workshop.Client.Features.Home;
 using Workshop.Client.Services;
 using Workshop.Domain;
 using Workshop.Domain.Trading;
@@ -9,7 +11,7 @@ namespace Workshop.Client.Tests;
 /// <summary>
 /// The services as Program.cs registers them, with the program's own game and back office.
 /// </summary>
-public abstract class GameContext : BunitContext
+public abstract class GameContext : BunitContext, IAsyncLifetime
 {
     EmulationGameService? game;
 
@@ -33,12 +35,28 @@ public abstract class GameContext : BunitContext
         return game;
     }
 
+    /// <summary>
+    /// The header's tooltips need the popover provider that MainLayout holds.
+    /// </summary>
+    protected IRenderedComponent<GameHeader> RenderHeader()
+    {
+        Render<MudPopoverProvider>();
+        return Render<GameHeader>();
+    }
+
     protected BackOffice BackOffice => (BackOffice)Game.BackOffice;
 
     /// <summary>
     /// Moves the price from one tick to the next, as the feed does.
     /// </summary>
     protected bool Move(int from, int to) => BackOffice.Hit(new PriceRange(Price.From(from), Price.From(to)));
+
+    Task IAsyncLifetime.InitializeAsync() => Task.CompletedTask;
+
+    /// <summary>
+    /// MudBlazor's services dispose only asynchronously.
+    /// </summary>
+    Task IAsyncLifetime.DisposeAsync() => DisposeAsync().AsTask();
 
     protected static Price P(uint value) => Price.From(value);
 }

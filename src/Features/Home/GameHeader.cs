@@ -256,6 +256,8 @@ namespace Workshop.Client.Features.Home
             if (game.EmulateM5() && simulationSpeed != 0)
             {
                 ToggleEmulation();
+                // The game rendered this header before the timer stopped, so the icons are drawn again.
+                StateHasChanged();
             }
         }
 

@@ -1,0 +1,29 @@
+using Microsoft.AspNetCore.Components;
+using Workshop.Client.App.Client.Features.Layout;
+using Workshop.Client.Features.Home;
+
+namespace Workshop.Client.Tests;
+
+public class AppTests : GameContext
+{
+    [Fact]
+    public void LayoutWithHomePageShowsHeaderChartsTabsAndDrawer()
+    {
+        var app = Render<MainLayout>(p => p.Add(l => l.Body, (RenderFragment)(b =>
+        {
+            b.OpenComponent<HomePage>(0);
+            b.CloseComponent();
+        })));
+
+        Assert.Contains("Тренажер", app.Find("header").TextContent);
+        Assert.Equal(8, app.FindAll("header button").Count);
+        Assert.Equal(new[] { "M5", "H1" }, app.FindAll("svg#chart-name text").Select(t => t.TextContent));
+        Assert.Equal(2, app.FindAll("svg#price").Count);
+        Assert.Equal(new[] { "Сделки", "Статистика", "Лог" }, app.FindAll(".mud-tab").Select(t => t.TextContent.Trim()));
+
+        Assert.Empty(app.FindAll(".mud-drawer--open"));
+        app.Find("header button").Click();
+        Assert.NotEmpty(app.FindAll(".mud-drawer--open"));
+        Assert.Contains("А ну-ка заработай!", app.Find(".mud-drawer").TextContent);
+    }
+}
