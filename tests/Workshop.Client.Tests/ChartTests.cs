@@ -130,6 +130,17 @@ public class ChartTests : GameContext
 
     static string Pause => Regex.Matches(Icons.Material.Outlined.Pause, "d=\"([^\"]+)\"").Last().Groups[1].Value;
 
+    /// <summary>
+    /// The test host runs timer ticks on other threads, so a tick already under way may still land.
+    /// </summary>
+    void AssertNoMoreSteps()
+    {
+        Thread.Sleep(700);
+        var stamp = Game.m5.LastBar!.Timestamp;
+        Thread.Sleep(700);
+        Assert.Equal(stamp, Game.m5.LastBar!.Timestamp);
+    }
+
     [Fact]
     public void AutoButtonRunsStepsUntilClickedAgain()
     {
@@ -141,9 +152,7 @@ public class ChartTests : GameContext
         header.WaitForAssertion(() => Assert.True(Game.m5.LastBar!.Timestamp.Stamp > 1200), TimeSpan.FromSeconds(5));
 
         header.FindAll("button")[3].Click();
-        var stamp = Game.m5.LastBar!.Timestamp;
-        Thread.Sleep(700);
-        Assert.Equal(stamp, Game.m5.LastBar!.Timestamp);
+        AssertNoMoreSteps();
         Assert.DoesNotContain(Pause, header.FindAll("button")[3].InnerHtml);
     }
 
@@ -165,9 +174,7 @@ public class ChartTests : GameContext
 
         header.WaitForAssertion(() => Assert.True(position.Closed), TimeSpan.FromSeconds(10));
         header.WaitForAssertion(() => Assert.DoesNotContain(Pause, header.FindAll("button")[3].InnerHtml));
-        var stamp = Game.m5.LastBar!.Timestamp;
-        Thread.Sleep(700);
-        Assert.Equal(stamp, Game.m5.LastBar!.Timestamp);
+        AssertNoMoreSteps();
     }
 
     [Fact]

@@ -35,12 +35,14 @@ public abstract class GameContext : BunitContext, IAsyncLifetime
         return game;
     }
 
+    protected IRenderedComponent<MudPopoverProvider> Popovers { get; private set; } = default!;
+
     /// <summary>
     /// The header's tooltips need the popover provider that MainLayout holds.
     /// </summary>
     protected IRenderedComponent<GameHeader> RenderHeader()
     {
-        Render<MudPopoverProvider>();
+        Popovers = Render<MudPopoverProvider>();
         return Render<GameHeader>();
     }
 

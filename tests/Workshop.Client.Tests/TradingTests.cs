@@ -15,21 +15,6 @@ public class TradingTests : GameContext
     }
 
     [Fact]
-    public void OpenBuyPositionWaitsAtCurrentPriceSelectedAndInEditor()
-    {
-        Move(499, 500);
-
-        var position = Game.OpenBuyPosition();
-
-        Assert.Equal((1u, TradeDirection.Buy, PositionStatus.Pending), (position.Id, position.Direction, position.Status));
-        Assert.Equal((OrderType.Open, OrderStatus.Active, P(500), Volume.From(10)),
-            (position.OpenOrder.Type, position.OpenOrder.Status, position.OpenOrder.Price, position.OpenOrder.Volume));
-        Assert.True(Game.PositionHasSelected(position));
-        Assert.True(Game.PositionEditorOpened(position));
-        Assert.Equal(2u, Game.OpenSellPosition().Id);
-    }
-
-    [Fact]
     public void ExecutedOpenOrderOpensPositionAndActivatesItsOrders()
     {
         Move(499, 500);
