@@ -37,6 +37,8 @@ public class ScreenTests : GameContext
 
         header.FindAll("button")[5].Click();
         Assert.Equal((2u, TradeDirection.Sell), (Game.SelectedPosition.Id, Game.SelectedPosition.Direction));
+        page.Find("tbody tr").Click();
+        Assert.Equal(new[] { position.OpenOrder }, Game.Orders.Orders);
     }
 
     [Fact]

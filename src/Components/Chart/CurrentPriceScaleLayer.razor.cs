@@ -37,7 +37,7 @@ public partial class CurrentPriceScaleLayer : ComponentBase {
 	/// Draws a tag with an arrow whose tip is at x 5 on the price line, and the text is centred at
 	/// x 29 inside it.
 	/// </summary>
-	private string D(double y) {
+	internal static string D(double y) {
 		return FormattableString.Invariant($"M5 {y} l10 -8  h29 l1 1 v14 l-1 1 h-29 Z");
 	}
 }

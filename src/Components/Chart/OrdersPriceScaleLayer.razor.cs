@@ -20,18 +20,12 @@ public partial class OrdersPriceScaleLayer : ComponentBase {
 	public IOrdersModel Orders { get; set; }
 
 	/// <summary>
-	/// A tag for every order that ChartOrdersLevelLayer draws a line for, in the same colour.
+	/// A tag for every order that ChartOrdersLevelLayer draws a line for, in the same colour and
+	/// shape as the current price's tag.
 	/// </summary>
 	private IEnumerable<(Price price, double y, string back, string fore)> GetTags() {
 		return Orders.Orders
 			.Where(o => o.Status != OrderStatus.Executed)
 			.Select(o => (o.Price, Props.Scale(o.Price), o.Type.GetBackColor(o.Status == OrderStatus.Active), o.Type.GetForeColor()));
-	}
-
-	/// <summary>
-	/// The same tag as the current price's.
-	/// </summary>
-	private string D(double y) {
-		return FormattableString.Invariant($"M5 {y} l10 -8  h29 l1 1 v14 l-1 1 h-29 Z");
 	}
 }
