@@ -129,8 +129,8 @@ namespace Workshop.Client.Services
         public decimal TotalAmount => PaperAmount + FixedAmount;
         public int PositionCount => Positions.Where(p => p.Status == PositionStatus.Closed).Count();
         /// <summary>
-        /// Zero-result closed positions count as profit here. Loss counts only strictly negative
-        /// amounts.
+        /// The counts take closed positions only. Zero results count as profit here; loss counts only
+        /// strictly negative amounts.
         /// </summary>
         public decimal ProfitAmount => Positions.Select(p => p.FixedAmount).Where(a => a >= 0).DefaultIfEmpty().Sum();
         public int ProfitCount => ClosedPositions.Where(p => p.FixedAmount >= 0).Count();

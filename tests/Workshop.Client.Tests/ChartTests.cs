@@ -188,6 +188,7 @@ public class ChartTests : GameContext
 
         var lines = page.FindAll("svg#orders-levels line");
         Assert.Equal(new[] { false, true }, lines.Take(2).Select(l => l.HasAttribute("stroke-dasharray")));
+        Assert.Contains("l5 5 ", page.Find("svg#orders-levels path").GetAttribute("d"));
         Assert.Equal(4, page.FindAll("svg#orders-price text").Count);
 
         header.FindAll("button")[0].Click();

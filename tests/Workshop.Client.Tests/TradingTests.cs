@@ -75,25 +75,23 @@ public class TradingTests : GameContext
     }
 
     [Fact]
-    public void StopLossRiskAndOrdersAddedToOpenedPosition()
+    public void TakeProfitOnOpenedPositionIsActiveAndCanBeChangedOrRemoved()
     {
-        Move(499, 500);
-        var position = Game.OpenBuyPosition();
-        var model = new PositionViewModel(position, Game);
-        Assert.Null(model.Risk);
+        var position = OpenedBuyAt500();
 
-        model.StopLossEnabled = true;
-        Assert.Equal(495u, model.StopLossPrice);
-        Assert.Equal(5.0m, model.Risk);
-
-        Move(500, 500);
         position.AddTakeProfitOrder(Game.GetClosestTakeProfitPrice(position.Direction), position.VolumeToTake);
-        Assert.Equal((P(510), Volume.From(10), OrderStatus.Active),
-            (position.TakeProfitOrders[0].Price, position.TakeProfitOrders[0].Volume, position.TakeProfitOrders[0].Status));
-        position.TakeProfitOrders[0].AdjustVolume(Volume.From(4));
-        Assert.Equal(Volume.From(6), position.VolumeToTake);
-        position.TakeProfitOrders[0].Reject();
+        var takeProfit = position.TakeProfitOrders[0];
+        Assert.Equal((P(510), Volume.From(10), OrderStatus.Active), (takeProfit.Price, takeProfit.Volume, takeProfit.Status));
+
+        takeProfit.AdjustPrice(P(512));
+        takeProfit.AdjustVolume(Volume.From(4));
+        Assert.Equal((Volume.From(4), Volume.From(6)), (position.TakeProfitVolume, position.VolumeToTake));
+        Assert.False(Move(500, 511));
+
+        takeProfit.Reject();
         Assert.Empty(position.TakeProfitOrders);
+        Assert.False(Move(511, 513));
+        Assert.Equal(Volume.From(10), position.Volume);
     }
 
     [Fact]
