@@ -7,7 +7,7 @@ namespace Workshop.Client.Tests;
 public class AppTests : GameContext
 {
     [Fact]
-    public void LayoutWithHomePageShowsHeaderChartsTabsAndDrawer()
+    public async Task LayoutWithHomePageShowsHeaderChartsTabsAndDrawer()
     {
         var app = Render<MainLayout>(p => p.Add(l => l.Body, (RenderFragment)(b =>
         {
@@ -22,7 +22,7 @@ public class AppTests : GameContext
         Assert.Equal(new[] { "Сделки", "Статистика", "Лог" }, app.FindAll(".mud-tab").Select(t => t.TextContent.Trim()));
 
         Assert.Empty(app.FindAll(".mud-drawer--open"));
-        app.Find("header button").Click();
+        await app.Find("header button").ClickAsync(new());
         Assert.NotEmpty(app.FindAll(".mud-drawer--open"));
         Assert.Contains("А ну-ка заработай!", app.Find(".mud-drawer").TextContent);
     }

@@ -113,14 +113,14 @@ public class ChartTests : GameContext
     }
 
     [Fact]
-    public void StepButtonMovesChartsAndPaperResults()
+    public async Task StepButtonMovesChartsAndPaperResults()
     {
         var page = Render<HomePage>();
         var header = RenderHeader();
-        header.FindAll("button")[4].Click();
+        await header.FindAll("button")[4].ClickAsync(new());
         var position = Game.OpenedPositions.Single();
 
-        header.FindAll("button")[0].Click();
+        await header.FindAll("button")[0].ClickAsync(new());
 
         Assert.Equal(Timestamp.From(1200), Game.m5.LastBar!.Timestamp);
         Assert.Equal(Game.m5.LastBar.Close.ToString(), page.Find("svg#current-price text").TextContent);
@@ -142,35 +142,35 @@ public class ChartTests : GameContext
     }
 
     [Fact]
-    public void AutoButtonRunsStepsUntilClickedAgain()
+    public async Task AutoButtonRunsStepsUntilClickedAgain()
     {
         Render<HomePage>();
         var header = RenderHeader();
 
-        header.FindAll("button")[3].Click();
+        await header.FindAll("button")[3].ClickAsync(new());
         Assert.Contains(Pause, header.FindAll("button")[3].InnerHtml);
         header.WaitForAssertion(() => Assert.True(Game.m5.LastBar!.Timestamp.Stamp > 1200), TimeSpan.FromSeconds(5));
 
-        header.FindAll("button")[3].Click();
+        await header.FindAll("button")[3].ClickAsync(new());
         AssertNoMoreSteps();
         Assert.DoesNotContain(Pause, header.FindAll("button")[3].InnerHtml);
     }
 
     [Fact]
-    public void AutoModeStopsWhenAStepClosesAPosition()
+    public async Task AutoModeStopsWhenAStepClosesAPosition()
     {
         Render<HomePage>();
         var header = RenderHeader();
-        header.FindAll("button")[4].Click();
+        await header.FindAll("button")[4].ClickAsync(new());
         var position = Game.OpenedPositions.Single();
-        header.FindAll("button")[0].Click();
-        header.InvokeAsync(() =>
+        await header.FindAll("button")[0].ClickAsync(new());
+        await header.InvokeAsync(() =>
         {
             position.SetStopLossOrder(BackOffice.CurrentPrice - 1);
             position.AddTakeProfitOrder(BackOffice.CurrentPrice + 1, position.Volume);
         });
 
-        header.FindAll("button")[3].Click();
+        await header.FindAll("button")[3].ClickAsync(new());
 
         header.WaitForAssertion(() => Assert.True(position.Closed), TimeSpan.FromSeconds(10));
         header.WaitForAssertion(() => Assert.DoesNotContain(Pause, header.FindAll("button")[3].InnerHtml));
@@ -178,21 +178,21 @@ public class ChartTests : GameContext
     }
 
     [Fact]
-    public void OrderLevelsAreDashedUntilActiveAndTaggedOnTheScale()
+    public async Task OrderLevelsAreDashedUntilActiveAndTaggedOnTheScale()
     {
         var page = Render<HomePage>();
         var header = RenderHeader();
-        header.FindAll("button")[4].Click();
+        await header.FindAll("button")[4].ClickAsync(new());
         var position = Game.OpenedPositions.Single();
-        page.InvokeAsync(() => position.SetStopLossOrder(BackOffice.CurrentPrice - 5));
+        await page.InvokeAsync(() => position.SetStopLossOrder(BackOffice.CurrentPrice - 5));
 
         var lines = page.FindAll("svg#orders-levels line");
         Assert.Equal(new[] { false, true }, lines.Take(2).Select(l => l.HasAttribute("stroke-dasharray")));
         Assert.Contains("l5 5 ", page.Find("svg#orders-levels path").GetAttribute("d"));
         Assert.Equal(4, page.FindAll("svg#orders-price text").Count);
 
-        header.FindAll("button")[0].Click();
-        page.InvokeAsync(() => Game.Select(position));
+        await header.FindAll("button")[0].ClickAsync(new());
+        await page.InvokeAsync(() => Game.Select(position));
         Assert.DoesNotContain(page.FindAll("svg#orders-levels line"), l => l.HasAttribute("stroke-dasharray"));
     }
 }

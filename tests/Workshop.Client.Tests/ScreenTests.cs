@@ -14,20 +14,20 @@ public class ScreenTests : GameContext
     IRenderedComponent<HomePage> page = default!;
     IRenderedComponent<GameHeader> header = default!;
 
-    IPosition ClickBuy()
+    async Task<IPosition> ClickBuy()
     {
         page = Render<HomePage>();
         header = RenderHeader();
-        header.FindAll("button")[4].Click();
+        await header.FindAll("button")[4].ClickAsync(new());
         return Game.OpenedPositions.Last();
     }
 
     IEnumerable<string> Labels => page.FindAll("label").Select(l => l.TextContent);
 
     [Fact]
-    public void BuyButtonOpensPendingPositionSelectedWithItsEditor()
+    public async Task BuyButtonOpensPendingPositionSelectedWithItsEditor()
     {
-        var position = ClickBuy();
+        var position = await ClickBuy();
 
         Assert.Equal((1u, TradeDirection.Buy, PositionStatus.Pending), (position.Id, position.Direction, position.Status));
         Assert.Equal((OrderType.Open, OrderStatus.Active, BackOffice.CurrentPrice, Volume.From(10)),
@@ -35,77 +35,77 @@ public class ScreenTests : GameContext
         Assert.Contains("lavender", page.Find("tbody tr").GetAttribute("style"));
         Assert.Contains("Открытие", Labels);
 
-        header.FindAll("button")[5].Click();
+        await header.FindAll("button")[5].ClickAsync(new());
         Assert.Equal((2u, TradeDirection.Sell), (Game.SelectedPosition.Id, Game.SelectedPosition.Direction));
-        page.Find("tbody tr").Click();
+        await page.Find("tbody tr").ClickAsync(new());
         Assert.Equal(new[] { position.OpenOrder }, Game.Orders.Orders);
     }
 
     [Fact]
-    public void FormSetsStopLossWithRiskAndAddsTakeProfit()
+    public async Task FormSetsStopLossWithRiskAndAddsTakeProfit()
     {
-        var position = ClickBuy();
+        var position = await ClickBuy();
         var price = BackOffice.CurrentPrice;
 
-        page.Find("input.mud-checkbox-input").Change(true);
+        await page.Find("input.mud-checkbox-input").ChangeAsync(true);
         Assert.Equal(price - 5, position.StopLossOrder!.Price);
         Assert.Contains("5.0", page.FindAll("input").Select(i => i.GetAttribute("value")));
 
-        page.FindAll("button.mud-primary-text").Last().Click();
+        await page.FindAll("button.mud-primary-text").Last().ClickAsync(new());
         Assert.Equal((price + 10, Volume.From(10), OrderStatus.Created),
             (position.TakeProfitOrders[0].Price, position.TakeProfitOrders[0].Volume, position.TakeProfitOrders[0].Status));
         Assert.Contains("Профит 1", Labels);
 
-        page.Find("input.mud-checkbox-input").Change(false);
+        await page.Find("input.mud-checkbox-input").ChangeAsync(false);
         Assert.Null(position.StopLossOrder);
     }
 
     [Fact]
-    public void BinClosesPendingPositionAtOnceAndOpenedOneThroughPanel()
+    public async Task BinClosesPendingPositionAtOnceAndOpenedOneThroughPanel()
     {
-        var pending = ClickBuy();
-        page.Find("button[aria-label=close]").Click();
+        var pending = await ClickBuy();
+        await page.Find("button[aria-label=close]").ClickAsync(new());
         Assert.True(pending.Closed);
         Assert.Empty(page.FindAll("button[aria-label=close]"));
 
-        header.FindAll("button")[4].Click();
+        await header.FindAll("button")[4].ClickAsync(new());
         var opened = Game.OpenedPositions.Single();
-        header.FindAll("button")[0].Click();
-        page.InvokeAsync(() => opened.AddTakeProfitOrder(BackOffice.CurrentPrice + 10, Volume.From(4)));
-        page.Find("button[aria-label=close]").Click();
-        var panel = Popovers.FindComponent<PositionClosePanel>();
-        panel.Find("input.mud-checkbox-input").Change(true);
-        panel.FindAll("button").Single(b => b.TextContent.Trim() == "Закрыть").Click();
+        await header.FindAll("button")[0].ClickAsync(new());
+        await page.InvokeAsync(() => opened.AddTakeProfitOrder(BackOffice.CurrentPrice + 10, Volume.From(4)));
+        await page.Find("button[aria-label=close]").ClickAsync(new());
+        var panel = Popovers.WaitForComponent<PositionClosePanel>();
+        await panel.Find("input.mud-checkbox-input").ChangeAsync(true);
+        await panel.FindAll("button").Single(b => b.TextContent.Trim() == "Закрыть").ClickAsync(new());
 
         Assert.Equal((PositionStatus.Opened, Volume.From(4)), (opened.Status, opened.Volume));
         Assert.Single(opened.Results);
     }
 
     [Fact]
-    public void ClickOnClosedDealSelectsIt()
+    public async Task ClickOnClosedDealSelectsIt()
     {
-        var position = ClickBuy();
-        header.FindAll("button")[0].Click();
-        page.InvokeAsync(() => position.Close());
+        var position = await ClickBuy();
+        await header.FindAll("button")[0].ClickAsync(new());
+        await page.InvokeAsync(() => position.Close());
         var statistics = Render<StatisticsTable>();
         Assert.Equal("1", statistics.Find("h5").TextContent);
 
-        statistics.Find("tbody tr").Click();
+        await statistics.Find("tbody tr").ClickAsync(new());
 
         Assert.True(Game.PositionHasSelected(position));
         Assert.Contains("background-color", statistics.Find("tbody tr").GetAttribute("style"));
     }
 
     [Fact]
-    public void GearShowsSettingsUntilClosed()
+    public async Task GearShowsSettingsUntilClosed()
     {
         var app = Render<MainLayout>(p => p.Add(l => l.Body, (RenderFragment)(_ => { })));
 
-        app.FindAll("header button").Last().Click();
+        await app.FindAll("header button").Last().ClickAsync(new());
 
         Assert.Equal(new[] { "10", "0.1", "5", "10" }, app.FindAll(".mud-dialog input").Select(i => i.GetAttribute("value")));
         Assert.Empty(app.FindAll(".mud-input-error"));
-        app.FindAll(".mud-dialog button").Single(b => b.TextContent.Trim() == "Закрыть").Click();
+        await app.FindAll(".mud-dialog button").Single(b => b.TextContent.Trim() == "Закрыть").ClickAsync(new());
         Assert.Empty(app.FindAll(".mud-dialog"));
     }
 }
