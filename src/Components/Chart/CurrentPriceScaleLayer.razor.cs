@@ -16,7 +16,7 @@ public partial class CurrentPriceScaleLayer : ComponentBase {
 	public PricePanelProps Props { get; set; }
 	
 
-	private uint LineLength(bool isOfNextRank) {
+	internal static uint LineLength(bool isOfNextRank) {
 		return isOfNextRank ? (uint)10 : (uint)5;
 	}
 
