@@ -115,15 +115,12 @@ public class ChartTests : GameContext
     [Fact]
     public async Task StepButtonMovesChartsAndPaperResults()
     {
-        var page = Render<HomePage>();
-        var header = RenderHeader();
-        await header.FindAll("button")[4].ClickAsync(new());
-        var position = Game.OpenedPositions.Single();
+        var position = await ClickBuy();
 
-        await header.FindAll("button")[0].ClickAsync(new());
+        await Header.FindAll("button")[0].ClickAsync(new());
 
         Assert.Equal(Timestamp.From(1200), Game.m5.LastBar!.Timestamp);
-        Assert.Equal(Game.m5.LastBar.Close.ToString(), page.Find("svg#current-price text").TextContent);
+        Assert.Equal(Game.m5.LastBar.Close.ToString(), Page.Find("svg#current-price text").TextContent);
         Assert.True(position.Opened);
         Assert.Equal((BackOffice.CurrentPrice - position.OpenOrder.Price) * 10 * 0.1m, position.PaperAmount);
     }
@@ -159,40 +156,34 @@ public class ChartTests : GameContext
     [Fact]
     public async Task AutoModeStopsWhenAStepClosesAPosition()
     {
-        Render<HomePage>();
-        var header = RenderHeader();
-        await header.FindAll("button")[4].ClickAsync(new());
-        var position = Game.OpenedPositions.Single();
-        await header.FindAll("button")[0].ClickAsync(new());
-        await header.InvokeAsync(() =>
+        var position = await ClickBuy();
+        await Header.FindAll("button")[0].ClickAsync(new());
+        await Header.InvokeAsync(() =>
         {
             position.SetStopLossOrder(BackOffice.CurrentPrice - 1);
             position.AddTakeProfitOrder(BackOffice.CurrentPrice + 1, position.Volume);
         });
 
-        await header.FindAll("button")[3].ClickAsync(new());
+        await Header.FindAll("button")[3].ClickAsync(new());
 
-        header.WaitForAssertion(() => Assert.True(position.Closed), TimeSpan.FromSeconds(10));
-        header.WaitForAssertion(() => Assert.DoesNotContain(Pause, header.FindAll("button")[3].InnerHtml));
+        Header.WaitForAssertion(() => Assert.True(position.Closed), TimeSpan.FromSeconds(10));
+        Header.WaitForAssertion(() => Assert.DoesNotContain(Pause, Header.FindAll("button")[3].InnerHtml));
         AssertNoMoreSteps();
     }
 
     [Fact]
     public async Task OrderLevelsAreDashedUntilActiveAndTaggedOnTheScale()
     {
-        var page = Render<HomePage>();
-        var header = RenderHeader();
-        await header.FindAll("button")[4].ClickAsync(new());
-        var position = Game.OpenedPositions.Single();
-        await page.InvokeAsync(() => position.SetStopLossOrder(BackOffice.CurrentPrice - 5));
+        var position = await ClickBuy();
+        await Page.InvokeAsync(() => position.SetStopLossOrder(BackOffice.CurrentPrice - 5));
 
-        var lines = page.FindAll("svg#orders-levels line");
+        var lines = Page.FindAll("svg#orders-levels line");
         Assert.Equal(new[] { false, true }, lines.Take(2).Select(l => l.HasAttribute("stroke-dasharray")));
-        Assert.Contains("l5 5 ", page.Find("svg#orders-levels path").GetAttribute("d"));
-        Assert.Equal(4, page.FindAll("svg#orders-price text").Count);
+        Assert.Contains("l5 5 ", Page.Find("svg#orders-levels path").GetAttribute("d"));
+        Assert.Equal(4, Page.FindAll("svg#orders-price text").Count);
 
-        await header.FindAll("button")[0].ClickAsync(new());
-        await page.InvokeAsync(() => Game.Select(position));
-        Assert.DoesNotContain(page.FindAll("svg#orders-levels line"), l => l.HasAttribute("stroke-dasharray"));
+        await Header.FindAll("button")[0].ClickAsync(new());
+        await Page.InvokeAsync(() => Game.Select(position));
+        Assert.DoesNotContain(Page.FindAll("svg#orders-levels line"), l => l.HasAttribute("stroke-dasharray"));
     }
 }

@@ -46,6 +46,21 @@ public abstract class GameContext : BunitContext, IAsyncLifetime
         return Render<GameHeader>();
     }
 
+    protected IRenderedComponent<HomePage> Page { get; private set; } = default!;
+
+    protected IRenderedComponent<GameHeader> Header { get; private set; } = default!;
+
+    /// <summary>
+    /// Renders the home page and the header, and buys through the header's up arrow.
+    /// </summary>
+    protected async Task<IPosition> ClickBuy()
+    {
+        Page = Render<HomePage>();
+        Header = RenderHeader();
+        await Header.FindAll("button")[4].ClickAsync(new());
+        return Game.OpenedPositions.Last();
+    }
+
     protected BackOffice BackOffice => (BackOffice)Game.BackOffice;
 
     /// <summary>

@@ -11,18 +11,7 @@ namespace Workshop.Client.Tests;
 /// </summary>
 public class ScreenTests : GameContext
 {
-    IRenderedComponent<HomePage> page = default!;
-    IRenderedComponent<GameHeader> header = default!;
-
-    async Task<IPosition> ClickBuy()
-    {
-        page = Render<HomePage>();
-        header = RenderHeader();
-        await header.FindAll("button")[4].ClickAsync(new());
-        return Game.OpenedPositions.Last();
-    }
-
-    IEnumerable<string> Labels => page.FindAll("label").Select(l => l.TextContent);
+    IEnumerable<string> Labels => Page.FindAll("label").Select(l => l.TextContent);
 
     [Fact]
     public async Task BuyButtonOpensPendingPositionSelectedWithItsEditor()
@@ -32,12 +21,12 @@ public class ScreenTests : GameContext
         Assert.Equal((1u, TradeDirection.Buy, PositionStatus.Pending), (position.Id, position.Direction, position.Status));
         Assert.Equal((OrderType.Open, OrderStatus.Active, BackOffice.CurrentPrice, Volume.From(10)),
             (position.OpenOrder.Type, position.OpenOrder.Status, position.OpenOrder.Price, position.OpenOrder.Volume));
-        Assert.Contains("lavender", page.Find("tbody tr").GetAttribute("style"));
+        Assert.Contains("lavender", Page.Find("tbody tr").GetAttribute("style"));
         Assert.Contains("Открытие", Labels);
 
-        await header.FindAll("button")[5].ClickAsync(new());
+        await Header.FindAll("button")[5].ClickAsync(new());
         Assert.Equal((2u, TradeDirection.Sell), (Game.SelectedPosition.Id, Game.SelectedPosition.Direction));
-        await page.Find("tbody tr").ClickAsync(new());
+        await Page.Find("tbody tr").ClickAsync(new());
         Assert.Equal(new[] { position.OpenOrder }, Game.Orders.Orders);
     }
 
@@ -47,16 +36,16 @@ public class ScreenTests : GameContext
         var position = await ClickBuy();
         var price = BackOffice.CurrentPrice;
 
-        await page.Find("input.mud-checkbox-input").ChangeAsync(true);
+        await Page.Find("input.mud-checkbox-input").ChangeAsync(true);
         Assert.Equal(price - 5, position.StopLossOrder!.Price);
-        Assert.Contains("5.0", page.FindAll("input").Select(i => i.GetAttribute("value")));
+        Assert.Contains("5.0", Page.FindAll("input").Select(i => i.GetAttribute("value")));
 
-        await page.FindAll("button.mud-primary-text").Last().ClickAsync(new());
+        await Page.FindAll("button.mud-primary-text").Last().ClickAsync(new());
         Assert.Equal((price + 10, Volume.From(10), OrderStatus.Created),
             (position.TakeProfitOrders[0].Price, position.TakeProfitOrders[0].Volume, position.TakeProfitOrders[0].Status));
         Assert.Contains("Профит 1", Labels);
 
-        await page.Find("input.mud-checkbox-input").ChangeAsync(false);
+        await Page.Find("input.mud-checkbox-input").ChangeAsync(false);
         Assert.Null(position.StopLossOrder);
     }
 
@@ -64,15 +53,15 @@ public class ScreenTests : GameContext
     public async Task BinClosesPendingPositionAtOnceAndOpenedOneThroughPanel()
     {
         var pending = await ClickBuy();
-        await page.Find("button[aria-label=close]").ClickAsync(new());
+        await Page.Find("button[aria-label=close]").ClickAsync(new());
         Assert.True(pending.Closed);
-        Assert.Empty(page.FindAll("button[aria-label=close]"));
+        Assert.Empty(Page.FindAll("button[aria-label=close]"));
 
-        await header.FindAll("button")[4].ClickAsync(new());
+        await Header.FindAll("button")[4].ClickAsync(new());
         var opened = Game.OpenedPositions.Single();
-        await header.FindAll("button")[0].ClickAsync(new());
-        await page.InvokeAsync(() => opened.AddTakeProfitOrder(BackOffice.CurrentPrice + 10, Volume.From(4)));
-        await page.Find("button[aria-label=close]").ClickAsync(new());
+        await Header.FindAll("button")[0].ClickAsync(new());
+        await Page.InvokeAsync(() => opened.AddTakeProfitOrder(BackOffice.CurrentPrice + 10, Volume.From(4)));
+        await Page.Find("button[aria-label=close]").ClickAsync(new());
         var panel = Popovers.WaitForComponent<PositionClosePanel>();
         await panel.Find("input.mud-checkbox-input").ChangeAsync(true);
         await panel.FindAll("button").Single(b => b.TextContent.Trim() == "Закрыть").ClickAsync(new());
@@ -85,8 +74,8 @@ public class ScreenTests : GameContext
     public async Task ClickOnClosedDealSelectsIt()
     {
         var position = await ClickBuy();
-        await header.FindAll("button")[0].ClickAsync(new());
-        await page.InvokeAsync(() => position.Close());
+        await Header.FindAll("button")[0].ClickAsync(new());
+        await Page.InvokeAsync(() => position.Close());
         var statistics = Render<StatisticsTable>();
         Assert.Equal("1", statistics.Find("h5").TextContent);
 
