@@ -40,7 +40,7 @@ namespace Workshop.Client.Services
         private bool Emulate(Timestamp timestamp)
         {
             // The seed mixes the wall clock with the step stamp, so repeated games differ.
-            var rand = new Random((int)(DateTime.Now.Millisecond * timestamp.Stamp));
+            var rand = new Random((int)(DateTime.Now.Millisecond + timestamp.Stamp));
 
             // Partial 60-bar output is held back for the five ticks and restored afterwards, so
             // the bar is built once per step rather than once per tick.
@@ -144,6 +144,10 @@ namespace Workshop.Client.Services
         {
             gameStateChanged += onGameStateChaned;
         }
+        public void Unsubscribe(Action onGameStateChaned)
+        {
+            gameStateChanged -= onGameStateChaned;
+        }
         public void StartNewGame(int price)
         {
             // Reset the feed to the given start price and restart the stamps from zero, before
@@ -163,6 +167,8 @@ namespace Workshop.Client.Services
 
         public void SubscribeOnEmulationFinished(Action action) => OnEmulationFinished += action;
         public void SubscribeOnSelectionChanged(Action action) => OnSelectionChanged += action;
+        public void UnsubscribeOnEmulationFinished(Action action) => OnEmulationFinished -= action;
+        public void UnsubscribeOnSelectionChanged(Action action) => OnSelectionChanged -= action;
         public bool EmulateM5()
         {
             return GameEmulation(1);
@@ -178,7 +184,7 @@ namespace Workshop.Client.Services
             {
                 // Stamps advance even after the game has finished, because the emulation keeps
                 // running. Only the result stays true.
-                gameFinished = gameFinished || Emulate(Timestamp.From(stamp++));
+                gameFinished = Emulate(Timestamp.From(stamp++)) || gameFinished;
             }
             OnEmulationFinished?.Invoke();
             return gameFinished;

@@ -30,7 +30,10 @@ namespace Workshop.Client.Services
         void ToggleEditor(IPosition position);
         bool PositionEditorOpened(IPosition position);
         void Subscribe(Action onGameStateChaned);
+        void Unsubscribe(Action onGameStateChaned);
         void SubscribeOnEmulationFinished(Action action);
+        void UnsubscribeOnEmulationFinished(Action action);
         void SubscribeOnSelectionChanged(Action action);
+        void UnsubscribeOnSelectionChanged(Action action);
     }
 }

@@ -7,6 +7,7 @@ namespace Workshop.Client.Services
     {
         IEnumerable<IOrder> Orders { get; }
         void Subscribe(Action handler);
+        void Unsubscribe(Action handler);
         (Price, Price) TryExtendPriceRange(Price low, Price high, uint padding);
     }
 }

@@ -51,7 +51,7 @@ namespace Workshop.Client.Services
                     orderState = $"Отработка стоп-лосс ордера по цене {order.Price} в объеме {order.Volume} контрактов";
                     break;
             }
-            snackbar.Add($"Позиция {order.Position.Id}: {orderState}");
+            snackbar.Add($"Позиция {order.Position.Id}: {orderState}", severity);
             // The history stores the text without the position prefix, because the id is kept in
             // the tuple.
             messages.Add((order.Position.Id, orderState));

@@ -45,6 +45,11 @@ namespace Workshop.Client.Services
             subscription += handler;
         }
 
+        public void Unsubscribe(Action handler)
+        {
+            subscription -= handler;
+        }
+
         /// <summary>
         /// Widens a chart range so the selected position's orders stay visible. For example, range
         /// 100..120, orders 95..130 and padding 5 give 90..135.

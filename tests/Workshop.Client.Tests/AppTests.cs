@@ -1,3 +1,4 @@
+using System.Runtime.CompilerServices;
 using Microsoft.AspNetCore.Components;
 using Workshop.Client.App.Client.Features.Layout;
 using Workshop.Client.Features.Home;
@@ -25,5 +26,25 @@ public class AppTests : GameContext
         await app.Find("header button").ClickAsync(new());
         Assert.NotEmpty(app.FindAll(".mud-drawer--open"));
         Assert.Contains("А ну-ка заработай!", app.Find(".mud-drawer").TextContent);
+    }
+
+    /// <summary>
+    /// Renders the home page and leaves it; only a weak reference to it is returned.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    WeakReference LeftPage()
+    {
+        var page = new WeakReference(Render<HomePage>().Instance);
+        DisposeComponentsAsync().Wait();
+        return page;
+    }
+
+    [Fact]
+    public void LeftPageIsNotKeptByTheGame()
+    {
+        var page = LeftPage();
+        GC.Collect();
+        GC.WaitForPendingFinalizers();
+        Assert.False(page.IsAlive);
     }
 }

@@ -151,6 +151,10 @@ public class ChartTests : GameContext
         await header.FindAll("button")[3].ClickAsync(new());
         AssertNoMoreSteps();
         Assert.DoesNotContain(Pause, header.FindAll("button")[3].InnerHtml);
+
+        await header.FindAll("button")[3].ClickAsync(new());
+        await DisposeComponentsAsync();
+        AssertNoMoreSteps();
     }
 
     [Fact]

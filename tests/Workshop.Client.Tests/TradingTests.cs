@@ -1,3 +1,5 @@
+using Microsoft.Extensions.DependencyInjection;
+using MudBlazor;
 using Workshop.Client.Features.Home;
 using Workshop.Domain;
 using Workshop.Domain.Trading;
@@ -72,6 +74,8 @@ public class TradingTests : GameContext
         Assert.Empty(Game.BackOffice.Orders);
         Assert.Equal(new[] { (position, true), (position, false) }, closes);
         Assert.Equal("Отработка стоп-лосс ордера по цене 495 в объеме 6 контрактов", Game.Messages.Skip(1).First().Item2);
+        Assert.Equal(new[] { Severity.Success, Severity.Error },
+            Services.GetRequiredService<ISnackbar>().ShownSnackbars.Where(s => s.Message.Contains("Отработка")).Select(s => s.Severity));
     }
 
     [Fact]

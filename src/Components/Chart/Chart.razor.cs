@@ -8,7 +8,7 @@ using Workshop.Domain.Trading;
 
 namespace Workshop.Client.Components.Chart;
 
-public partial class Chart : ComponentBase {
+public partial class Chart : ComponentBase, IDisposable {
 	[Parameter]
 	public Timestamp Start { get; set; } = Timestamp.From(0);
 
@@ -109,4 +109,6 @@ public partial class Chart : ComponentBase {
 
 	protected override async Task OnAfterRenderAsync(bool firstRender) {
 	}
+
+	public void Dispose() => Props.OrdersModel.Unsubscribe(ModelHasCganged);
 }

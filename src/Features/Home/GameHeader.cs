@@ -5,7 +5,7 @@ using Workshop.Client.Services;
 
 namespace Workshop.Client.Features.Home
 {
-    public class GameHeader : ComponentBase
+    public class GameHeader : ComponentBase, IDisposable
     {
         /// <summary>
         /// True only between StartTimer and StopTimer. The icon and tooltip choices read it, so it
@@ -220,6 +220,15 @@ namespace Workshop.Client.Features.Home
         }
 
         /// <summary>
+        /// A header that is gone neither listens to the game nor keeps a running timer.
+        /// </summary>
+        public void Dispose()
+        {
+            game.Unsubscribe(GameStateChanged);
+            timer?.Dispose();
+        }
+
+        /// <summary>
         /// This opens a sell position at the game's current state. The header keeps no state of its
         /// own about positions.
         /// </summary>
@@ -399,12 +408,12 @@ namespace Workshop.Client.Features.Home
         }
 
         /// <summary>
-        /// This only disables the timer. The same instance stays in the field, and the next start
-        /// replaces it with a new one.
+        /// This disables and releases the timer. The next start replaces it with a new one.
         /// </summary>
         public void StopTimer()
         {
             timer.Enabled = false;
+            timer.Dispose();
             simulationInProgress = false;
         }
 

@@ -13,7 +13,7 @@ namespace Workshop.Client.Features.Home
 	/// and each gets its own series, bar limit and padding.
 	/// </summary>
 	[Route("/")]
-	public class HomePage : ComponentBase
+	public class HomePage : ComponentBase, IDisposable
 	{
 		private ChartProps? propsM5;
 		private ChartProps? propsH1;
@@ -314,6 +314,12 @@ namespace Workshop.Client.Features.Home
 				this.chartM5?.ModelHasCganged();
 				this.chartH1?.ModelHasCganged();
 			}
+		}
+
+		public void Dispose()
+		{
+			game.UnsubscribeOnEmulationFinished(OnEmulationStepFinished);
+			game.Unsubscribe(OnStateChanged);
 		}
 	}
 }

@@ -13,7 +13,7 @@ namespace Workshop.Client.Features.Home;
 /// <summary>
 /// Компонент отображает таблицу позиций
 /// </summary>
-public partial class PositionsTable : ComponentBase
+public partial class PositionsTable : ComponentBase, IDisposable
 {
     [Inject]
     private IEmulationGameService game { get; set; } = default!;
@@ -135,5 +135,11 @@ public partial class PositionsTable : ComponentBase
         // component.
         game.Subscribe(OnGameStateChanged);
         game.SubscribeOnSelectionChanged(OnSelectionChanged);
+    }
+
+    public void Dispose()
+    {
+        game.Unsubscribe(OnGameStateChanged);
+        game.UnsubscribeOnSelectionChanged(OnSelectionChanged);
     }
 }

@@ -7,7 +7,7 @@ using Workshop.Domain.Trading;
 
 namespace Workshop.Client.Features.Home;
 
-public partial class StatisticsTable
+public partial class StatisticsTable : IDisposable
 {
 	[Inject]
 	private IEmulationGameService game { get; set; } = null!;
@@ -88,7 +88,9 @@ public partial class StatisticsTable
 		base.OnInitialized();
 
 		// Re-renders on every game state change so the counts, totals and row highlights stay
-		// current; the subscription is never removed here.
+		// current, until the table is disposed.
 		game.Subscribe(OnGameStateChanged);
 	}
+
+	public void Dispose() => game.Unsubscribe(OnGameStateChanged);
 }

@@ -11,7 +11,7 @@ namespace Workshop.Client.Features.Home;
 /// Renders one segment per take-profit order of the position, with a spacer between them, then a
 /// trailing cell holding the add button.
 /// </summary>
-public class TakeProfitFormLine : ComponentBase
+public class TakeProfitFormLine : ComponentBase, IDisposable
 {
     [Parameter, EditorRequired]
     public IPosition Position { get; set; } = default!;
@@ -40,6 +40,8 @@ public class TakeProfitFormLine : ComponentBase
     }
 
     private void OnChange() => StateHasChanged();
+
+    public void Dispose() => game.Unsubscribe(OnChange);
 
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {

@@ -16,8 +16,8 @@ public class GraphGridLayer : ComponentBase
         __builder.OpenElement(0, "line");
         __builder.AddAttribute(1, "x1", Config.Area.X);
         __builder.AddAttribute(2, "y1", Config.Area.Y);
-        __builder.AddAttribute(3, "x2", Config.Area.Width - 1);
-        __builder.AddAttribute(4, "y2", Config.Area.Height - 1);
+        __builder.AddAttribute(3, "x2", Config.Area.X + Config.Area.Width - 1);
+        __builder.AddAttribute(4, "y2", Config.Area.Y + Config.Area.Height - 1);
         __builder.AddAttribute(5, "stroke", "grey");
         __builder.AddAttribute(6, "fill", "none");
         __builder.AddAttribute(7, "stroke-width", "1");
@@ -27,8 +27,8 @@ public class GraphGridLayer : ComponentBase
         __builder.OpenElement(9, "line");
         __builder.AddAttribute(10, "x2", Config.Area.X);
         __builder.AddAttribute(11, "y1", Config.Area.Y);
-        __builder.AddAttribute(12, "x1", Config.Area.Width - 1);
-        __builder.AddAttribute(13, "y2", Config.Area.Height - 1);
+        __builder.AddAttribute(12, "x1", Config.Area.X + Config.Area.Width - 1);
+        __builder.AddAttribute(13, "y2", Config.Area.Y + Config.Area.Height - 1);
         __builder.AddAttribute(14, "stroke", "grey");
         __builder.AddAttribute(15, "fill", "none");
         __builder.AddAttribute(16, "stroke-width", "1");
