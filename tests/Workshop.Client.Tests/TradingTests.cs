@@ -75,7 +75,7 @@ public class TradingTests : GameContext
         Assert.Equal(new[] { (position, true), (position, false) }, closes);
         Assert.Equal("Отработка стоп-лосс ордера по цене 495 в объеме 6 контрактов", Game.Messages.Skip(1).First().Item2);
         Assert.Equal(new[] { Severity.Success, Severity.Error },
-            Services.GetRequiredService<ISnackbar>().ShownSnackbars.Where(s => s.Message.Contains("Отработка")).Select(s => s.Severity));
+            Services.GetRequiredService<ISnackbar>().ShownSnackbars.Where(s => s.Message!.Contains("Отработка")).Select(s => s.Severity));
     }
 
     [Fact]
