@@ -1,4 +1,6 @@
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
+using Microsoft.AspNetCore.Components.Web;
 using MudBlazor;
 using System.Timers;
 using Workshop.Client.Services;
@@ -24,188 +26,188 @@ namespace Workshop.Client.Features.Home
         /// increasing through the method. Blazor's diff compares frames by these numbers, so
         /// renumbering or reusing one makes elements re-create or mismatch on re-render.
         /// </summary>
-        protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
-            __builder.OpenComponent<MudTooltip>(0);
-            __builder.AddAttribute(1, "Text", "Пошаговая симуляция");
-            __builder.AddAttribute(2, "Color", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((MudBlazor.Color)(((int)(Color)MudBlazor.Color.Primary))));
-            __builder.AddAttribute(3, "Placement", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((MudBlazor.Placement)(((int)(Placement)MudBlazor.Placement.Top))));
-            __builder.AddAttribute(4, "Delay", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((double)(((double)(int)500))));
-            __builder.AddAttribute(5, "Duration", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((double)(((double)(int)1000))));
+            builder.OpenComponent<MudTooltip>(0);
+            builder.AddAttribute(1, "Text", "Пошаговая симуляция");
+            builder.AddAttribute(2, "Color", Color.Primary);
+            builder.AddAttribute(3, "Placement", Placement.Top);
+            builder.AddAttribute(4, "Delay", 500.0);
+            builder.AddAttribute(5, "Duration", 1000.0);
             // The four speed buttons differ only in the value passed to GetSpeedIcon,
             // GetSpeedColor and SetSpeed. Each button's index must match its position in the icon
             // arrays.
-            __builder.AddAttribute(6, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
-            __builder2.OpenComponent<MudFab>(7);
-            __builder2.AddAttribute(8, "StartIcon", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((string)(GetSpeedIcon(0))));
-            __builder2.AddAttribute(9, "Color", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((MudBlazor.Color)(GetSpeedColor(0))));
-            __builder2.AddAttribute(10, "Size", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((Size)(Size.Small)));
-            __builder2.AddAttribute(11, "Class", "mx-2");
-            __builder2.AddAttribute(12, "DisableElevation", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((bool)(true)));
-            __builder2.AddAttribute(13, "OnClick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => {SetSpeed(0);}));
-            __builder2.CloseComponent();
+            builder.AddAttribute(6, "ChildContent", (RenderFragment)(content => {
+            content.OpenComponent<MudFab>(7);
+            content.AddAttribute(8, "StartIcon", GetSpeedIcon(0));
+            content.AddAttribute(9, "Color", GetSpeedColor(0));
+            content.AddAttribute(10, "Size", Size.Small);
+            content.AddAttribute(11, "Class", "mx-2");
+            content.AddAttribute(12, "DisableElevation", true);
+            content.AddAttribute(13, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => SetSpeed(0)));
+            content.CloseComponent();
             }
             ));
-            __builder.CloseComponent();
-            __builder.AddMarkupContent(14, "\r\n");
-            __builder.OpenComponent<MudTooltip>(15);
-            __builder.AddAttribute(16, "Text", "Медленная автосимуляция");
-            __builder.AddAttribute(17, "Color", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((MudBlazor.Color)(((int)(Color)MudBlazor.Color.Primary))));
-            __builder.AddAttribute(18, "Placement", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((MudBlazor.Placement)(((int)(Placement)MudBlazor.Placement.Top))));
-            __builder.AddAttribute(19, "Delay", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((double)(((double)(int)500))));
-            __builder.AddAttribute(20, "Duration", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((double)(((double)(int)1000))));
-            __builder.AddAttribute(21, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
-            __builder2.OpenComponent<MudFab>(22);
-            __builder2.AddAttribute(23, "StartIcon", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((string)(GetSpeedIcon(1))));
-            __builder2.AddAttribute(24, "Color", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((MudBlazor.Color)(GetSpeedColor(1))));
-            __builder2.AddAttribute(25, "Size", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((Size)(Size.Small)));
-            __builder2.AddAttribute(26, "Class", "mx-2");
-            __builder2.AddAttribute(27, "DisableElevation", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((bool)(true)));
-            __builder2.AddAttribute(28, "OnClick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => {SetSpeed(1);}));
-            __builder2.CloseComponent();
+            builder.CloseComponent();
+            builder.AddMarkupContent(14, "\r\n");
+            builder.OpenComponent<MudTooltip>(15);
+            builder.AddAttribute(16, "Text", "Медленная автосимуляция");
+            builder.AddAttribute(17, "Color", Color.Primary);
+            builder.AddAttribute(18, "Placement", Placement.Top);
+            builder.AddAttribute(19, "Delay", 500.0);
+            builder.AddAttribute(20, "Duration", 1000.0);
+            builder.AddAttribute(21, "ChildContent", (RenderFragment)(content => {
+            content.OpenComponent<MudFab>(22);
+            content.AddAttribute(23, "StartIcon", GetSpeedIcon(1));
+            content.AddAttribute(24, "Color", GetSpeedColor(1));
+            content.AddAttribute(25, "Size", Size.Small);
+            content.AddAttribute(26, "Class", "mx-2");
+            content.AddAttribute(27, "DisableElevation", true);
+            content.AddAttribute(28, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => SetSpeed(1)));
+            content.CloseComponent();
             }
             ));
-            __builder.CloseComponent();
-            __builder.AddMarkupContent(29, "\r\n");
-            __builder.OpenComponent<MudTooltip>(30);
-            __builder.AddAttribute(31, "Text", "Средняя автосимуляция");
-            __builder.AddAttribute(32, "Color", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((MudBlazor.Color)(((int)(Color)MudBlazor.Color.Primary))));
-            __builder.AddAttribute(33, "Placement", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((MudBlazor.Placement)(((int)(Placement)MudBlazor.Placement.Top))));
-            __builder.AddAttribute(34, "Delay", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((double)(((double)(int)500))));
-            __builder.AddAttribute(35, "Duration", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((double)(((double)(int)1000))));
-            __builder.AddAttribute(36, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
-            __builder2.OpenComponent<MudFab>(37);
-            __builder2.AddAttribute(38, "StartIcon", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((string)(GetSpeedIcon(2))));
-            __builder2.AddAttribute(39, "Color", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((MudBlazor.Color)(GetSpeedColor(2))));
-            __builder2.AddAttribute(40, "Size", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((Size)(Size.Small)));
-            __builder2.AddAttribute(41, "Class", "mx-2");
-            __builder2.AddAttribute(42, "DisableElevation", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((bool)(true)));
-            __builder2.AddAttribute(43, "OnClick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => {SetSpeed(2);}));
-            __builder2.CloseComponent();
+            builder.CloseComponent();
+            builder.AddMarkupContent(29, "\r\n");
+            builder.OpenComponent<MudTooltip>(30);
+            builder.AddAttribute(31, "Text", "Средняя автосимуляция");
+            builder.AddAttribute(32, "Color", Color.Primary);
+            builder.AddAttribute(33, "Placement", Placement.Top);
+            builder.AddAttribute(34, "Delay", 500.0);
+            builder.AddAttribute(35, "Duration", 1000.0);
+            builder.AddAttribute(36, "ChildContent", (RenderFragment)(content => {
+            content.OpenComponent<MudFab>(37);
+            content.AddAttribute(38, "StartIcon", GetSpeedIcon(2));
+            content.AddAttribute(39, "Color", GetSpeedColor(2));
+            content.AddAttribute(40, "Size", Size.Small);
+            content.AddAttribute(41, "Class", "mx-2");
+            content.AddAttribute(42, "DisableElevation", true);
+            content.AddAttribute(43, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => SetSpeed(2)));
+            content.CloseComponent();
             }
             ));
-            __builder.CloseComponent();
-            __builder.AddMarkupContent(44, "\r\n");
-            __builder.OpenComponent<MudTooltip>(45);
-            __builder.AddAttribute(46, "Text", "Быстрая автосимуляция");
-            __builder.AddAttribute(47, "Color", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((MudBlazor.Color)(((int)(Color)MudBlazor.Color.Primary))));
-            __builder.AddAttribute(48, "Placement", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((MudBlazor.Placement)(((int)(Placement)MudBlazor.Placement.Top))));
-            __builder.AddAttribute(49, "Delay", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((double)(((double)(int)500))));
-            __builder.AddAttribute(50, "Duration", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((double)(((double)(int)1000))));
-            __builder.AddAttribute(51, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
-            __builder2.OpenComponent<MudFab>(52);
-            __builder2.AddAttribute(53, "StartIcon", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((string)(GetSpeedIcon(3))));
-            __builder2.AddAttribute(54, "Color", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((MudBlazor.Color)(GetSpeedColor(3))));
-            __builder2.AddAttribute(55, "Size", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((Size)(Size.Small)));
-            __builder2.AddAttribute(56, "Class", "mx-2");
-            __builder2.AddAttribute(57, "DisableElevation", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((bool)(true)));
-            __builder2.AddAttribute(58, "OnClick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => {SetSpeed(3);}));
-            __builder2.CloseComponent();
+            builder.CloseComponent();
+            builder.AddMarkupContent(44, "\r\n");
+            builder.OpenComponent<MudTooltip>(45);
+            builder.AddAttribute(46, "Text", "Быстрая автосимуляция");
+            builder.AddAttribute(47, "Color", Color.Primary);
+            builder.AddAttribute(48, "Placement", Placement.Top);
+            builder.AddAttribute(49, "Delay", 500.0);
+            builder.AddAttribute(50, "Duration", 1000.0);
+            builder.AddAttribute(51, "ChildContent", (RenderFragment)(content => {
+            content.OpenComponent<MudFab>(52);
+            content.AddAttribute(53, "StartIcon", GetSpeedIcon(3));
+            content.AddAttribute(54, "Color", GetSpeedColor(3));
+            content.AddAttribute(55, "Size", Size.Small);
+            content.AddAttribute(56, "Class", "mx-2");
+            content.AddAttribute(57, "DisableElevation", true);
+            content.AddAttribute(58, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => SetSpeed(3)));
+            content.CloseComponent();
             }
             ));
-            __builder.CloseComponent();
-            __builder.AddMarkupContent(59, "\r\n");
-            __builder.OpenComponent<MudDivider>(60);
-            __builder.AddAttribute(61, "Vertical", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((bool)(true)));
-            __builder.CloseComponent();
-            __builder.AddMarkupContent(62, "\r\n");
-            __builder.OpenComponent<MudTooltip>(63);
-            __builder.AddAttribute(64, "Text", "Открыть покупку");
-            __builder.AddAttribute(65, "Color", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((MudBlazor.Color)(((int)(Color)MudBlazor.Color.Primary))));
-            __builder.AddAttribute(66, "Placement", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((MudBlazor.Placement)(((int)(Placement)MudBlazor.Placement.Top))));
-            __builder.AddAttribute(67, "Delay", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((double)(((double)(int)500))));
-            __builder.AddAttribute(68, "Duration", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((double)(((double)(int)1000))));
-            __builder.AddAttribute(69, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
-            __builder2.OpenComponent<MudFab>(70);
-            __builder2.AddAttribute(71, "StartIcon", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((string)(Icons.Material.Filled.ArrowUpward)));
-            __builder2.AddAttribute(72, "Color", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((MudBlazor.Color)(((int)(Color)MudBlazor.Color.Primary))));
-            __builder2.AddAttribute(73, "Size", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((Size)(Size.Small)));
-            __builder2.AddAttribute(74, "Class", "ml-10 mr-2");
-            __builder2.AddAttribute(75, "DisableElevation", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((bool)(true)));
-            __builder2.AddAttribute(76, "OnClick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => {Buy();}));
-            __builder2.CloseComponent();
+            builder.CloseComponent();
+            builder.AddMarkupContent(59, "\r\n");
+            builder.OpenComponent<MudDivider>(60);
+            builder.AddAttribute(61, "Vertical", true);
+            builder.CloseComponent();
+            builder.AddMarkupContent(62, "\r\n");
+            builder.OpenComponent<MudTooltip>(63);
+            builder.AddAttribute(64, "Text", "Открыть покупку");
+            builder.AddAttribute(65, "Color", Color.Primary);
+            builder.AddAttribute(66, "Placement", Placement.Top);
+            builder.AddAttribute(67, "Delay", 500.0);
+            builder.AddAttribute(68, "Duration", 1000.0);
+            builder.AddAttribute(69, "ChildContent", (RenderFragment)(content => {
+            content.OpenComponent<MudFab>(70);
+            content.AddAttribute(71, "StartIcon", Icons.Material.Filled.ArrowUpward);
+            content.AddAttribute(72, "Color", Color.Primary);
+            content.AddAttribute(73, "Size", Size.Small);
+            content.AddAttribute(74, "Class", "ml-10 mr-2");
+            content.AddAttribute(75, "DisableElevation", true);
+            content.AddAttribute(76, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => Buy()));
+            content.CloseComponent();
             }
             ));
-            __builder.CloseComponent();
-            __builder.AddMarkupContent(77, "\r\n");
-            __builder.OpenComponent<MudTooltip>(78);
-            __builder.AddAttribute(79, "Text", "Открыть продажу");
-            __builder.AddAttribute(80, "Color", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((MudBlazor.Color)(((int)(Color)MudBlazor.Color.Primary))));
-            __builder.AddAttribute(81, "Placement", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((MudBlazor.Placement)(((int)(Placement)MudBlazor.Placement.Top))));
-            __builder.AddAttribute(82, "Delay", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((double)(((double)(int)500))));
-            __builder.AddAttribute(83, "Duration", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((double)(((double)(int)1000))));
-            __builder.AddAttribute(84, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
-            __builder2.OpenComponent<MudFab>(85);
-            __builder2.AddAttribute(86, "StartIcon", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((string)(Icons.Material.Filled.ArrowDownward)));
-            __builder2.AddAttribute(87, "Color", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((MudBlazor.Color)(((int)(Color)MudBlazor.Color.Primary))));
-            __builder2.AddAttribute(88, "Size", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((Size)(Size.Small)));
-            __builder2.AddAttribute(89, "Class", "ml-2 mr-10");
-            __builder2.AddAttribute(90, "DisableElevation", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((bool)(true)));
-            __builder2.AddAttribute(91, "OnClick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => {Sell();}));
-            __builder2.CloseComponent();
+            builder.CloseComponent();
+            builder.AddMarkupContent(77, "\r\n");
+            builder.OpenComponent<MudTooltip>(78);
+            builder.AddAttribute(79, "Text", "Открыть продажу");
+            builder.AddAttribute(80, "Color", Color.Primary);
+            builder.AddAttribute(81, "Placement", Placement.Top);
+            builder.AddAttribute(82, "Delay", 500.0);
+            builder.AddAttribute(83, "Duration", 1000.0);
+            builder.AddAttribute(84, "ChildContent", (RenderFragment)(content => {
+            content.OpenComponent<MudFab>(85);
+            content.AddAttribute(86, "StartIcon", Icons.Material.Filled.ArrowDownward);
+            content.AddAttribute(87, "Color", Color.Primary);
+            content.AddAttribute(88, "Size", Size.Small);
+            content.AddAttribute(89, "Class", "ml-2 mr-10");
+            content.AddAttribute(90, "DisableElevation", true);
+            content.AddAttribute(91, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => Sell()));
+            content.CloseComponent();
             }
             ));
-            __builder.CloseComponent();
-            __builder.AddMarkupContent(92, "\r\n");
-            __builder.OpenComponent<MudDivider>(93);
-            __builder.AddAttribute(94, "Vertical", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((bool)(true)));
-            __builder.CloseComponent();
-            __builder.AddMarkupContent(95, "\r\n");
-            __builder.OpenComponent<MudTooltip>(96);
-            __builder.AddAttribute(97, "Text", "Закрытых позиций");
-            __builder.AddAttribute(98, "Color", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((MudBlazor.Color)(((int)(Color)MudBlazor.Color.Primary))));
-            __builder.AddAttribute(99, "Placement", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((MudBlazor.Placement)(((int)(Placement)MudBlazor.Placement.Top))));
-            __builder.AddAttribute(100, "Delay", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((double)(((double)(int)500))));
-            __builder.AddAttribute(101, "Duration", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((double)(((double)(int)1000))));
-            __builder.AddAttribute(102, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
-            __builder2.OpenComponent<MudIcon>(103);
-            __builder2.AddAttribute(104, "Icon", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((string)(Icons.Material.Outlined.Book)));
-            __builder2.AddAttribute(105, "Size", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((Size)(Size.Small)));
-            __builder2.AddAttribute(106, "Class", "ml-10 mr-1 mt-1");
-            __builder2.CloseComponent();
+            builder.CloseComponent();
+            builder.AddMarkupContent(92, "\r\n");
+            builder.OpenComponent<MudDivider>(93);
+            builder.AddAttribute(94, "Vertical", true);
+            builder.CloseComponent();
+            builder.AddMarkupContent(95, "\r\n");
+            builder.OpenComponent<MudTooltip>(96);
+            builder.AddAttribute(97, "Text", "Закрытых позиций");
+            builder.AddAttribute(98, "Color", Color.Primary);
+            builder.AddAttribute(99, "Placement", Placement.Top);
+            builder.AddAttribute(100, "Delay", 500.0);
+            builder.AddAttribute(101, "Duration", 1000.0);
+            builder.AddAttribute(102, "ChildContent", (RenderFragment)(content => {
+            content.OpenComponent<MudIcon>(103);
+            content.AddAttribute(104, "Icon", Icons.Material.Outlined.Book);
+            content.AddAttribute(105, "Size", Size.Small);
+            content.AddAttribute(106, "Class", "ml-10 mr-1 mt-1");
+            content.CloseComponent();
             }
             ));
-            __builder.CloseComponent();
-            __builder.AddMarkupContent(107, "\r\n ");
-            __builder.OpenComponent<MudText>(108);
-            __builder.AddAttribute(109, "Typo", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((Typo)(Typo.h6)));
-            __builder.AddAttribute(110, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
+            builder.CloseComponent();
+            builder.AddMarkupContent(107, "\r\n ");
+            builder.OpenComponent<MudText>(108);
+            builder.AddAttribute(109, "Typo", Typo.h6);
+            builder.AddAttribute(110, "ChildContent", (RenderFragment)(content => {
             // Read from the service on every render. It refreshes only when the subscription
             // triggers StateHasChanged or a click event re-renders the component.
-            __builder2.AddContent(111, game.PositionCount);
+            content.AddContent(111, game.PositionCount);
             }
             ));
-            __builder.CloseComponent();
-            __builder.AddMarkupContent(112, "\r\n ");
-            __builder.OpenComponent<MudTooltip>(113);
-            __builder.AddAttribute(114, "Text", "Итоговый результат");
-            __builder.AddAttribute(115, "Color", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((MudBlazor.Color)(((int)(Color)MudBlazor.Color.Primary))));
-            __builder.AddAttribute(116, "Placement", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((MudBlazor.Placement)(((int)(Placement)MudBlazor.Placement.Top))));
-            __builder.AddAttribute(117, "Delay", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((double)(((double)(int)500))));
-            __builder.AddAttribute(118, "Duration", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((double)(((double)(int)1000))));
-            __builder.AddAttribute(119, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
-            __builder2.OpenComponent<MudIcon>(120);
-            __builder2.AddAttribute(121, "Icon", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((string)(Icons.Material.Outlined.Euro)));
-            __builder2.AddAttribute(122, "Size", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((Size)(Size.Small)));
-            __builder2.AddAttribute(123, "Class", "ml-7 mr-1 mt-1");
-            __builder2.CloseComponent();
+            builder.CloseComponent();
+            builder.AddMarkupContent(112, "\r\n ");
+            builder.OpenComponent<MudTooltip>(113);
+            builder.AddAttribute(114, "Text", "Итоговый результат");
+            builder.AddAttribute(115, "Color", Color.Primary);
+            builder.AddAttribute(116, "Placement", Placement.Top);
+            builder.AddAttribute(117, "Delay", 500.0);
+            builder.AddAttribute(118, "Duration", 1000.0);
+            builder.AddAttribute(119, "ChildContent", (RenderFragment)(content => {
+            content.OpenComponent<MudIcon>(120);
+            content.AddAttribute(121, "Icon", Icons.Material.Outlined.Euro);
+            content.AddAttribute(122, "Size", Size.Small);
+            content.AddAttribute(123, "Class", "ml-7 mr-1 mt-1");
+            content.CloseComponent();
             }
             ));
-            __builder.CloseComponent();
-            __builder.AddMarkupContent(124, "\r\n ");
-            __builder.OpenComponent<MudText>(125);
-            __builder.AddAttribute(126, "Typo", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((Typo)(Typo.h6)));
-            __builder.AddAttribute(127, "Class", "mr-10");
-            __builder.AddAttribute(128, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
+            builder.CloseComponent();
+            builder.AddMarkupContent(124, "\r\n ");
+            builder.OpenComponent<MudText>(125);
+            builder.AddAttribute(126, "Typo", Typo.h6);
+            builder.AddAttribute(127, "Class", "mr-10");
+            builder.AddAttribute(128, "ChildContent", (RenderFragment)(content => {
             // Rendered with default formatting, in the same way as the position count above.
-            __builder2.AddContent(129, game.TotalAmount);
+            content.AddContent(129, game.TotalAmount);
             }
             ));
-            __builder.CloseComponent();
-            __builder.AddMarkupContent(130, "\r\n\r\n");
-            __builder.OpenComponent<MudDivider>(131);
-            __builder.AddAttribute(132, "Vertical", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck((bool)(true)));
-            __builder.CloseComponent();
+            builder.CloseComponent();
+            builder.AddMarkupContent(130, "\r\n\r\n");
+            builder.OpenComponent<MudDivider>(131);
+            builder.AddAttribute(132, "Vertical", true);
+            builder.CloseComponent();
         }
 
 
@@ -274,7 +276,7 @@ namespace Workshop.Client.Features.Home
         /// Every branch currently yields Color.Primary, so the speed buttons look the same in every
         /// state. Only the icon from GetSpeedIcon tells the selected speed apart.
         /// </summary>
-        public MudBlazor.Color GetSpeedColor(int speed)
+        public Color GetSpeedColor(int speed)
         {
             if (simulationInProgress)
             {
@@ -369,7 +371,7 @@ namespace Workshop.Client.Features.Home
             // those values.
             int interval = 1500 - 400 * simulationSpeed;
             timer = new System.Timers.Timer(interval);
-            timer.Elapsed += CountDownTimer;
+            timer.Elapsed += OnTimerElapsed;
             timer.Enabled = true;
         }
 
@@ -423,7 +425,7 @@ namespace Workshop.Client.Features.Home
         /// onto the component's dispatcher, so game calls and StateHasChanged run where Blazor
         /// expects them.
         /// </summary>
-        public void CountDownTimer(object source, ElapsedEventArgs e)
+        public void OnTimerElapsed(object source, ElapsedEventArgs e)
         {
             InvokeAsync(Emulate);
         }
