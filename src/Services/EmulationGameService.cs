@@ -140,13 +140,13 @@ namespace Workshop.Client.Services
         public IPosition SelectedPosition => selectedPosition;
         public Workshop.Domain.GameSettings Settings { get; }
 
-        public void Subscribe(Action onGameStateChaned)
+        public void Subscribe(Action onGameStateChanged)
         {
-            gameStateChanged += onGameStateChaned;
+            gameStateChanged += onGameStateChanged;
         }
-        public void Unsubscribe(Action onGameStateChaned)
+        public void Unsubscribe(Action onGameStateChanged)
         {
-            gameStateChanged -= onGameStateChaned;
+            gameStateChanged -= onGameStateChanged;
         }
         public void StartNewGame(int price)
         {

@@ -29,8 +29,8 @@ namespace Workshop.Client.Services
         bool PositionHasSelected(IPosition position);
         void ToggleEditor(IPosition position);
         bool PositionEditorOpened(IPosition position);
-        void Subscribe(Action onGameStateChaned);
-        void Unsubscribe(Action onGameStateChaned);
+        void Subscribe(Action onGameStateChanged);
+        void Unsubscribe(Action onGameStateChanged);
         void SubscribeOnEmulationFinished(Action action);
         void UnsubscribeOnEmulationFinished(Action action);
         void SubscribeOnSelectionChanged(Action action);

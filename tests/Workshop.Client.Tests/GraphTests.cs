@@ -60,7 +60,7 @@ public class GraphTests : BunitContext
     {
         var scaler = new PriceScaler();
         scaler.UpdatePriceRange(Price.From(100), Price.From(200));
-        scaler.UpdateHight(300);
+        scaler.UpdateHeight(300);
 
         var graph = Render<Graph>(p => p.Add(g => g.Config, Config(100, 70, scaler)));
 

@@ -92,7 +92,7 @@ public class PricePanelProps : PriceScalePanelProps
         Timestamp start,
         uint maxBars,
         IBarsModel barsModel,
-        uint minPriceMarkDisance) : base(rect, low, high, minPriceMarkDisance)
+        uint minPriceMarkDistance) : base(rect, low, high, minPriceMarkDistance)
     {
         // The time scale's width follows the rect passed here; UpdateRect on the base later does
         // not change it.
@@ -185,9 +185,9 @@ public class PriceScale
     /// Yields one mark per rank step from the first rank-aligned price at or above Low up to High
     /// inclusive.
     /// </summary>
-    public IEnumerable<(Price rankedPrice, bool isOfNextRank, double y)> GetRanks(uint minMArkDistance)
+    public IEnumerable<(Price rankedPrice, bool isOfNextRank, double y)> GetRanks(uint minMarkDistance)
     {
-        var (rank, nextRank) = GetRank(minMArkDistance);
+        var (rank, nextRank) = GetRank(minMarkDistance);
         var price = Low.NextRankPrice(rank);
         while (price <= High)
         {
@@ -198,9 +198,9 @@ public class PriceScale
 
     /// <summary>
     /// Grows the mark step through 1, 5, 10, 50, 100, ... until neighbouring marks are at least
-    /// minMArkDistance pixels apart.
+    /// minMarkDistance pixels apart.
     /// </summary>
-    public (uint rank, uint nextRank) GetRank(uint minMArkDistance)
+    public (uint rank, uint nextRank) GetRank(uint minMarkDistance)
     {
         uint scale = 1;
 
@@ -227,7 +227,7 @@ public class PriceScale
             var ranksCount = priceDifference / (long)rank;
             pixelsPerRank = Height / ranksCount;
         }
-        while (pixelsPerRank < minMArkDistance);
+        while (pixelsPerRank < minMarkDistance);
 
         // nextRank is the following step in the series, e.g. 50 pairs with 100, and marks which
         // ticks get labels.

@@ -44,7 +44,7 @@ public partial class Chart : ComponentBase, IDisposable {
 	/// Order matters: the time range is set first, because the price range is read from the bars
 	/// inside that window.
 	/// </summary>
-	public void ModelHasCganged() {
+	public void ModelHasChanged() {
 		UpdateTimeRange();
 		UpdatePriceRange();
 		StateHasChanged();
@@ -55,7 +55,7 @@ public partial class Chart : ComponentBase, IDisposable {
 	/// </summary>
 	public void Clear() {
 		Start = Timestamp.From(0);
-		ModelHasCganged();
+		ModelHasChanged();
 	}
 	
 	/// <summary>
@@ -94,7 +94,7 @@ public partial class Chart : ComponentBase, IDisposable {
 	/// </summary>
 	protected override void OnInitialized() {
 		base.OnInitialized();
-		Props.OrdersModel.Subscribe(ModelHasCganged);
+		Props.OrdersModel.Subscribe(ModelHasChanged);
 		width = Props.Width;
 		height = Props.Height;
 		chartArea = Area.From(0, 0, width - priceScaleWidth, height);
@@ -110,5 +110,5 @@ public partial class Chart : ComponentBase, IDisposable {
 	protected override async Task OnAfterRenderAsync(bool firstRender) {
 	}
 
-	public void Dispose() => Props.OrdersModel.Unsubscribe(ModelHasCganged);
+	public void Dispose() => Props.OrdersModel.Unsubscribe(ModelHasChanged);
 }

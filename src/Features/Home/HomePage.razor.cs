@@ -244,8 +244,8 @@ namespace Workshop.Client.Features.Home
 		/// </summary>
 		private void OnEmulationStepFinished()
 		{
-			this.chartM5?.ModelHasCganged();
-			this.chartH1?.ModelHasCganged();
+			this.chartM5?.ModelHasChanged();
+			this.chartH1?.ModelHasChanged();
 		}
 
 		/// <summary>
@@ -311,8 +311,8 @@ namespace Workshop.Client.Features.Home
 			// captured. This is the first point at which the charts can be told to draw.
 			if (firstRender)
 			{
-				this.chartM5?.ModelHasCganged();
-				this.chartH1?.ModelHasCganged();
+				this.chartM5?.ModelHasChanged();
+				this.chartH1?.ModelHasChanged();
 			}
 		}
 

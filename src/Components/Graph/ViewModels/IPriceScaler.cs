@@ -4,5 +4,5 @@ namespace Workshop.Client.Components.Graph.ViewModels;
 
 public interface IPriceScaler
 {
-    IEnumerable<(Price value, bool endOfRank, double coordinate)> GetRanks(uint minMArkDistance);
+    IEnumerable<(Price value, bool endOfRank, double coordinate)> GetRanks(uint minMarkDistance);
 }

@@ -16,7 +16,7 @@ public class PriceScaler : IPriceScaler
         High = high;
     }
 
-    public void UpdateHight(double hieght) => Height = hieght;
+    public void UpdateHeight(double height) => Height = height;
 
     /// <summary>
     /// Y grows downwards, so High maps to 0 and Low maps to Height. When High equals Low the
@@ -26,25 +26,25 @@ public class PriceScaler : IPriceScaler
     {
         double priceDifference = High - Low;
 
-        var priceDiffernceFactor = (price - Low) / priceDifference;
+        var priceDifferenceFactor = (price - Low) / priceDifference;
 
-        return Height * (1 - priceDiffernceFactor);
+        return Height * (1 - priceDifferenceFactor);
     }
 
     public IEnumerable<(Price value, bool endOfRank, double coordinate)>
-        GetRanks(uint minMArkDistance)
+        GetRanks(uint minMarkDistance)
     {
-        var (rank, nextRank) = GetRank(minMArkDistance);
+        var (rank, nextRank) = GetRank(minMarkDistance);
 
         for (var price = Low.NextRankPrice(rank); price <= High; price += rank)
             yield return (price, price.IsOfRank(nextRank), GetY(price));
     }
 
     /// <summary>
-    /// Rank steps through 1, 5, 10, 50, 100… until the marks are at least minMArkDistance apart.
+    /// Rank steps through 1, 5, 10, 50, 100… until the marks are at least minMarkDistance apart.
     /// NextRank is the following step, so 5 pairs with 10.
     /// </summary>
-    public (uint Rank, uint NextRank) GetRank(uint minMArkDistance)
+    public (uint Rank, uint NextRank) GetRank(uint minMarkDistance)
     {
         uint scale = 1;
 
@@ -69,7 +69,7 @@ public class PriceScaler : IPriceScaler
             // infinity, which ends the loop.
             var numberOfMarks = (long)(priceDifference / rank);
             distance = Height / numberOfMarks;
-        } while (distance < minMArkDistance);
+        } while (distance < minMarkDistance);
 
         return (rank, rank * scale);
     }
