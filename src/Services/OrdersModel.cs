@@ -61,13 +61,13 @@ namespace Workshop.Client.Services
                 return (low, high);
 
             var orders = Orders.ToList();
-            var slow = orders.Select(o => o.Price).DefaultIfEmpty().Min();
-            var shigh = orders.Select(o => o.Price).DefaultIfEmpty().Max();
+            var ordersLow = orders.Select(o => o.Price).DefaultIfEmpty().Min();
+            var ordersHigh = orders.Select(o => o.Price).DefaultIfEmpty().Max();
 
-            slow -= padding;
-            shigh += padding;
+            ordersLow -= padding;
+            ordersHigh += padding;
 
-            return (low < slow ? low : slow, high > shigh ? high : shigh);
+            return (low < ordersLow ? low : ordersLow, high > ordersHigh ? high : ordersHigh);
         }
 
     }

@@ -101,7 +101,7 @@ public class PricePanelProps : PriceScalePanelProps
         this.barsModel = barsModel;
     }
 
-    public IEnumerable<(Bar bar, bool downward)> GetBars()
+    public IEnumerable<(Bar bar, bool startsParentBar)> GetBars()
     {
         // Bars are read from the time scale's current start and bar count, so UpdateTimeRange
         // changes what is returned.
@@ -320,5 +320,5 @@ public class TimeScale : ITimeScaler
     /// Zero MaxBars divides by zero and yields infinity rather than throwing, since the division is
     /// in double.
     /// </summary>
-    public double CandleWidth => (double)Width / MaxBars;
+    public double CandleWidth => Width / MaxBars;
 }

@@ -14,12 +14,12 @@ public partial class ChartGridLayer : ComponentBase {
 	public PricePanelProps Props { get; set; }
 
 	/// <summary>
-	/// Only marks flagged in Item2 become grid lines, and Item3 is their y coordinate.
+	/// Only marks on the next rank become grid lines, at their y coordinate.
 	/// </summary>
 	public IEnumerable<double> GetMarks() {
 		return Props.GetMarks()
 			.ToList()
-			.Where(m => m.Item2)
-			.Select(m => m.Item3);
+			.Where(m => m.isOfNextRank)
+			.Select(m => m.y);
 	}
 }

@@ -22,7 +22,7 @@ public partial class ChartOrdersLevelLayer : ComponentBase {
 	public IOrdersModel Orders { get; set; }
 
 	/// <summary>
-	/// Draws a small triangle 20 px from the right edge, pointing up for Long and down otherwise.
+	/// Draws a small triangle 20 px from the right edge, pointing up for Buy and down otherwise.
 	/// </summary>
 	private string D(double y, TradeDirection direction) {
 		var h = direction == TradeDirection.Buy ? -5 : 5;
@@ -32,7 +32,7 @@ public partial class ChartOrdersLevelLayer : ComponentBase {
 	/// <summary>
 	/// Returns an empty attribute set when the line is not dashed.
 	/// </summary>
-	private Dictionary<string, object> HandyFunction(bool dashed) {
+	private Dictionary<string, object> DashAttributes(bool dashed) {
 		var attrs = new Dictionary<string, object>();
 		if (dashed) {
 			attrs.Add("stroke-dasharray", "2 2");

@@ -15,6 +15,6 @@ public partial class ChartParentBarLayer : ComponentBase {
 
 	public IEnumerable<double> GetMarks() {
 		// The half pixel offset puts the one-pixel dashed line on the pixel grid under crispEdges.
-		return Props.GetBars().Where(m => m.Item2).Select(m => Props.Scale(m.Item1.Timestamp) + 0.5);
+		return Props.GetBars().Where(m => m.startsParentBar).Select(m => Props.Scale(m.bar.Timestamp) + 0.5);
 	}
 }

@@ -17,7 +17,7 @@ public partial class CurrentPriceScaleLayer : ComponentBase {
 	
 
 	internal static uint LineLength(bool isOfNextRank) {
-		return isOfNextRank ? (uint)10 : (uint)5;
+		return isOfNextRank ? 10u : 5u;
 	}
 
 	/// <summary>

@@ -279,23 +279,23 @@ namespace Workshop.Client.Features.Home
 			// the new game.
 			ReStartGame();
 
-			(Price max, Price min) = game.m5.GetRange(padding5, start, maxBarsM5);
+			(Price low, Price high) = game.m5.GetRange(padding5, start, maxBarsM5);
 			// The M5 chart is 400px tall and the H1 chart is 300px tall. Both are chartWidth wide.
 			this.propsM5 = new ChartProps(
 				Rect.From(chartWidth, 400),
-				max,
-				min,
+				low,
+				high,
 				start,
 				maxBarsM5,
 				game.m5,
 				5,
 				game.Orders);
 
-			(max, min) = game.m60.GetRange(padding60, start, maxBarsH1);
+			(low, high) = game.m60.GetRange(padding60, start, maxBarsH1);
 			this.propsH1 = new ChartProps(
 				Rect.From(chartWidth, 300),
-				max,
-				min,
+				low,
+				high,
 				start,
 				maxBarsH1,
 				game.m60,

@@ -24,7 +24,7 @@ public class PriceGridLayer : ComponentBase
                 __builder.AddAttribute(3, "fill", "gray");
                 __builder.AddAttribute(4, "font-size", "10px");
                 __builder.AddAttribute(5, "text-anchor", "middle");
-                __builder.AddContent(6, (object)rankedPrice);
+                __builder.AddContent(6, rankedPrice);
                 __builder.CloseElement();
             }
             __builder.OpenElement(7, "line");
