@@ -57,13 +57,13 @@ namespace Workshop.Client.Services
                     deviation = -deviation;
 
                 price = price + deviation;
-                var delta = Price.From(price, precision);
+                var tickPrice = Price.From(price, precision);
 
                 // Once the game is finished the back office is not consulted again in this step,
                 // but the bars still receive the remaining ticks.
-                gameFinished = gameFinished || Apply(delta);
-                m5.Apply(delta, timestamp);
-                m60.Apply(delta, timestamp);
+                gameFinished = gameFinished || Apply(tickPrice);
+                m5.Apply(tickPrice, timestamp);
+                m60.Apply(tickPrice, timestamp);
             }
             m60.RestorePartialBarProduction();
 

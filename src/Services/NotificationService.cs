@@ -60,13 +60,13 @@ namespace Workshop.Client.Services
 
         public void NotifyPositionClosed(IPosition position, bool partially)
         {
-            string order = $"Закрыта";
+            string closing = "Закрыта";
             if(partially)
-                order += $" частично, остаток {position.Volume} контрактов";
+                closing += $" частично, остаток {position.Volume} контрактов";
             else
-                order += $" полностью";
-            snackbar.Add($"Позиция {position.Id}: {order}");
-            messages.Add((position.Id, order));
+                closing += " полностью";
+            snackbar.Add($"Позиция {position.Id}: {closing}");
+            messages.Add((position.Id, closing));
         }
 
         public void NotifyPositionOpened(IPosition position)

@@ -68,11 +68,11 @@ public partial class Chart : ComponentBase, IDisposable {
 			var lastBar = Props.BarsModel.LastBar;
 			if (lastBar != null) {
 				var lastTimestamp = lastBar.Timestamp;
-				var l = Props.MaxBars - FreeBars;
-				// Nothing happens until the last bar reaches the l-th slot, so a chart scrolled
+				var lastBarSlot = Props.MaxBars - FreeBars;
+				// Nothing happens until the last bar reaches that slot, so a chart scrolled
 				// back is left alone until new bars catch up.
-				if (lastTimestamp >= Start + l * Props.BarsModel.StampsPerBar) {
-					var need = lastTimestamp - (Start + l * Props.BarsModel.StampsPerBar);
+				if (lastTimestamp >= Start + lastBarSlot * Props.BarsModel.StampsPerBar) {
+					var need = lastTimestamp - (Start + lastBarSlot * Props.BarsModel.StampsPerBar);
 					Start += (uint)need;
 				}
 				Props.UpdateTimeRange(Start, Props.MaxBars);

@@ -257,7 +257,7 @@ namespace Workshop.Client.Features.Home
 			this.StateHasChanged();
 		}
 
-		private void ReStartGame()
+		private void RestartGame()
 		{
 			// The chart fields are still null on the first call from OnInitialized, so only
 			// restarts after that clear the charts.
@@ -270,14 +270,14 @@ namespace Workshop.Client.Features.Home
 		{
 			base.OnInitialized();
 
-			// The handlers are hooked up before ReStartGame, so any notification raised while the
+			// The handlers are hooked up before RestartGame, so any notification raised while the
 			// game starts reaches this page.
 			game.SubscribeOnEmulationFinished(OnEmulationStepFinished);
 			game.Subscribe(OnStateChanged);
 
 			// The game is restarted before the props are built, so GetRange reads the series of
 			// the new game.
-			ReStartGame();
+			RestartGame();
 
 			(Price low, Price high) = game.m5.GetRange(padding5, start, maxBarsM5);
 			// The M5 chart is 400px tall and the H1 chart is 300px tall. Both are chartWidth wide.

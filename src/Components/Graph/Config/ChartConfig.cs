@@ -15,7 +15,7 @@ public class ChartConfig : ChartLayoutConfig<IChartSectionConfig>
 
     protected override string LengthExceedMessage => Resources.ChartConfig_FixedHeightExceedLimits;
 
-    protected override double MainAxeLength => Area.Height;
+    protected override double MainAxisLength => Area.Height;
 
     /// <summary>
     /// A section spans the full width, with its height taken from the layout.

@@ -18,7 +18,7 @@ public abstract class ChartLayoutConfig<TChild> : ChartCompositeConfig<TChild>, 
 
     protected abstract Area ProvisionChildArea(int point, int length, Area area);
 
-    protected abstract double MainAxeLength { get; }
+    protected abstract double MainAxisLength { get; }
 
     public override void Apply(Area area)
     {
@@ -35,11 +35,11 @@ public abstract class ChartLayoutConfig<TChild> : ChartCompositeConfig<TChild>, 
     {
         var occupiedSize = FixedChildren.Select(s => s.RequiredSize.Value).DefaultIfEmpty().Sum();
 
-        if (occupiedSize > MainAxeLength)
-            throw new InvalidOperationException(string.Format(LengthExceedMessage, occupiedSize, MainAxeLength));
+        if (occupiedSize > MainAxisLength)
+            throw new InvalidOperationException(string.Format(LengthExceedMessage, occupiedSize, MainAxisLength));
 
         // Casts the axis length to int, dropping any fraction.
-        var freeSpace = (int)MainAxeLength - occupiedSize;
+        var freeSpace = (int)MainAxisLength - occupiedSize;
 
         if (freeSpace == 0 && FluidChildren.Count > 0)
             throw new InvalidOperationException("There's no space for fluid areas left");

@@ -18,7 +18,7 @@ public class ChartSectionConfig : ChartLayoutConfig<IChartPanelConfig>, IChartSe
 
     protected override string LengthExceedMessage => Resources.ChartConfig_FixedWidthExceedLimits;
     
-    protected override double MainAxeLength => Area.Width;
+    protected override double MainAxisLength => Area.Width;
 
     /// <summary>
     /// Keeps the section's own Y so panels line up with it.
