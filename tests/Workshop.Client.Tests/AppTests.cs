@@ -1,6 +1,6 @@
 using System.Runtime.CompilerServices;
 using Microsoft.AspNetCore.Components;
-using Workshop.Client.App.Client.Features.Layout;
+using Workshop.Client.Features.Layout;
 using Workshop.Client.Features.Home;
 
 namespace Workshop.Client.Tests;

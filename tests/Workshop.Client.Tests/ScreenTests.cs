@@ -1,5 +1,5 @@
 using Microsoft.AspNetCore.Components;
-using Workshop.Client.App.Client.Features.Layout;
+using Workshop.Client.Features.Layout;
 using Workshop.Client.Features.Home;
 using Workshop.Domain;
 using Workshop.Domain.Trading;
