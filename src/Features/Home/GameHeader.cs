@@ -43,7 +43,7 @@ namespace Workshop.Client.Features.Home
             content.AddAttribute(9, "Color", GetSpeedColor(0));
             content.AddAttribute(10, "Size", Size.Small);
             content.AddAttribute(11, "Class", "mx-2");
-            content.AddAttribute(12, "DisableElevation", true);
+            content.AddAttribute(12, "DropShadow", false);
             content.AddAttribute(13, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => SetSpeed(0)));
             content.CloseComponent();
             }
@@ -62,7 +62,7 @@ namespace Workshop.Client.Features.Home
             content.AddAttribute(24, "Color", GetSpeedColor(1));
             content.AddAttribute(25, "Size", Size.Small);
             content.AddAttribute(26, "Class", "mx-2");
-            content.AddAttribute(27, "DisableElevation", true);
+            content.AddAttribute(27, "DropShadow", false);
             content.AddAttribute(28, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => SetSpeed(1)));
             content.CloseComponent();
             }
@@ -81,7 +81,7 @@ namespace Workshop.Client.Features.Home
             content.AddAttribute(39, "Color", GetSpeedColor(2));
             content.AddAttribute(40, "Size", Size.Small);
             content.AddAttribute(41, "Class", "mx-2");
-            content.AddAttribute(42, "DisableElevation", true);
+            content.AddAttribute(42, "DropShadow", false);
             content.AddAttribute(43, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => SetSpeed(2)));
             content.CloseComponent();
             }
@@ -100,7 +100,7 @@ namespace Workshop.Client.Features.Home
             content.AddAttribute(54, "Color", GetSpeedColor(3));
             content.AddAttribute(55, "Size", Size.Small);
             content.AddAttribute(56, "Class", "mx-2");
-            content.AddAttribute(57, "DisableElevation", true);
+            content.AddAttribute(57, "DropShadow", false);
             content.AddAttribute(58, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => SetSpeed(3)));
             content.CloseComponent();
             }
@@ -123,7 +123,7 @@ namespace Workshop.Client.Features.Home
             content.AddAttribute(72, "Color", Color.Primary);
             content.AddAttribute(73, "Size", Size.Small);
             content.AddAttribute(74, "Class", "ml-10 mr-2");
-            content.AddAttribute(75, "DisableElevation", true);
+            content.AddAttribute(75, "DropShadow", false);
             content.AddAttribute(76, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => Buy()));
             content.CloseComponent();
             }
@@ -142,7 +142,7 @@ namespace Workshop.Client.Features.Home
             content.AddAttribute(87, "Color", Color.Primary);
             content.AddAttribute(88, "Size", Size.Small);
             content.AddAttribute(89, "Class", "ml-2 mr-10");
-            content.AddAttribute(90, "DisableElevation", true);
+            content.AddAttribute(90, "DropShadow", false);
             content.AddAttribute(91, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => Sell()));
             content.CloseComponent();
             }

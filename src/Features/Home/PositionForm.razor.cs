@@ -69,7 +69,7 @@ public class PositionForm : ComponentBase
                 __builder3.AddAttribute(30, "Disabled", !Position.Pending);
                 __builder3.AddAttribute(31, "Label", "Объем");
                 __builder3.AddAttribute(32, "HelperText", "контрактов");
-                __builder3.AddAttribute(33, "DisableUnderLine", false);
+                __builder3.AddAttribute(33, "Underline", true);
                 __builder3.AddAttribute(34, "Dense", true);
                 // Clearing is turned off because the value is a non-nullable uint and has no empty
                 // state.
@@ -192,7 +192,7 @@ public class PositionForm : ComponentBase
                 __builder3.AddAttribute(104, "Adornment", Adornment.Start);
                 // The risk is shown in euros, whatever the unit of the prices above.
                 __builder3.AddAttribute(105, "AdornmentText", "€");
-                __builder3.AddAttribute(106, "DisableUnderLine", false);
+                __builder3.AddAttribute(106, "Underline", true);
                 __builder3.AddAttribute(107, "Value", model.Risk);
                 __builder3.AddAttribute(108, "ValueChanged", EventCallback.Factory.Create<decimal?>(this, value => model.Risk = value));
                 __builder3.CloseComponent();

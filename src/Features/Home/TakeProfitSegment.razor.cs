@@ -129,7 +129,7 @@ public class TakeProfitSegment : ComponentBase
             content.OpenComponent<MudSelect<uint>>(33);
             content.AddAttribute(34, "Label", "Объем");
             content.AddAttribute(35, "HelperText", "контрактов");
-            content.AddAttribute(36, "DisableUnderLine", false);
+            content.AddAttribute(36, "Underline", true);
             content.AddAttribute(37, "Disabled", HasBeenExecuted);
             content.AddAttribute(38, "Dense", true);
             content.AddAttribute(39, "Clearable", false);
