@@ -72,7 +72,7 @@ namespace Workshop.Client.Services
             this.start = start;
         }
 
-        public void SupressPartialBarProduction() => suppressed = true;
+        public void SuppressPartialBarProduction() => suppressed = true;
 
         public void RestorePartialBarProduction()
         {
@@ -81,7 +81,7 @@ namespace Workshop.Client.Services
                 Publish(forming);
         }
 
-        public IEnumerable<(Bar bar, bool)> GetBars(Timestamp start, uint maxBars)
+        public IEnumerable<(Bar bar, bool startsParentBar)> GetBars(Timestamp start, uint maxBars)
         {
             return bars
                 .SkipWhile(b => b.Timestamp - start < 0)

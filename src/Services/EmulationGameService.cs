@@ -44,7 +44,7 @@ namespace Workshop.Client.Services
 
             // Partial 60-bar output is held back for the five ticks and restored afterwards, so
             // the bar is built once per step rather than once per tick.
-            m60.SupressPartialBarProduction();
+            m60.SuppressPartialBarProduction();
             bool gameFinished = false;
             for (int i = 0; i < baseTickCount; i++)
             {

@@ -10,7 +10,7 @@ namespace Workshop.Client.Services
         /// The bars from start on, at most maxBars; the flag is true for a bar that opens a bar of
         /// the parent model.
         /// </summary>
-        IEnumerable<(Bar bar, bool)> GetBars(Timestamp start, uint maxBars);
+        IEnumerable<(Bar bar, bool startsParentBar)> GetBars(Timestamp start, uint maxBars);
         (Price low, Price high) GetRange(uint padding, Timestamp start, uint maxBars);
     }
 }

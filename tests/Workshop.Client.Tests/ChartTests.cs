@@ -58,7 +58,7 @@ public class ChartTests : GameContext
         var h1 = H1(form: true);
         Feed(h1, 0, 500);
 
-        h1.SupressPartialBarProduction();
+        h1.SuppressPartialBarProduction();
         Feed(h1, 1, 510, 490);
         Feed(h1, 12, 520);
         Assert.Equal(new Bar(Timestamp.From(0), P(500), P(500), P(500), P(500)), h1.LastBar);
@@ -79,8 +79,8 @@ public class ChartTests : GameContext
             Feed(h1, stamp, 1, 2, 3, 4, 5);
         }
 
-        Assert.Equal(new[] { 0, 12, 24 }, m5.GetBars(Timestamp.From(0), 100).Where(b => b.Item2).Select(b => b.bar.Timestamp.Stamp));
-        Assert.DoesNotContain(h1.GetBars(Timestamp.From(0), 100), b => b.Item2);
+        Assert.Equal(new[] { 0, 12, 24 }, m5.GetBars(Timestamp.From(0), 100).Where(b => b.startsParentBar).Select(b => b.bar.Timestamp.Stamp));
+        Assert.DoesNotContain(h1.GetBars(Timestamp.From(0), 100), b => b.startsParentBar);
     }
 
     [Fact]
